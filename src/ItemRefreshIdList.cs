@@ -1,0 +1,53 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+using Data;
+using EvroLio.Utils;
+
+[System.Serializable]
+[DataFromJson(typeof(ItemRefreshIdList), jsonPath = @"Assets/Data/Raw/item_refresh.json", assetPath = @"Assets/Data/ItemRefreshId.asset")]
+public class ItemRefreshIdData
+{
+	public EnumRefreshID id;
+	public int size;
+	public string[] group;
+	public int[] weight;
+}
+
+public class ItemRefreshIdList : AssetData<ItemRefreshIdData>
+{
+	public Dictionary<EnumRefreshID, ItemRefreshIdData> itemRefreshIdDict = new Dictionary<EnumRefreshID, ItemRefreshIdData>();
+
+	public void InitData()
+	{
+		// Duplicate id throws. The dictionary is not cleared on repeat calls.
+		for (int i = 0;  i < dataList.Count; i++)
+		{
+			ItemRefreshIdData itemRefreshIdData = dataList[i];
+			itemRefreshIdDict.Add(itemRefreshIdData.id, itemRefreshIdData);
+		}
+	}
+
+	public override void ParseRawManual( string jsonString )
+	{
+		base.ParseRawManual( jsonString );
+	}
+
+	protected override object ConvertData( object go )
+	{
+		Hashtable data = go as Hashtable;
+		ItemRefreshIdData id = new ItemRefreshIdData();
+		// id is stored as an int and cast to EnumRefreshID. Entries group1..groupN and
+		// weight1..weightN follow size, and a missing weight throws.
+		id.id = (EnumRefreshID)data["id"];
+		id.size = (int)data["size"];
+		id.group = new string[id.size];
+		id.weight = new int[id.size];
+		for (int i = 0; i < id.size; i++)
+		{
+			id.group[i] = data["group" + (i + 1)] as string;
+			id.weight[i] = (int)data["weight" + (i + 1)];
+		}
+		return id;
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using EvroLio;
+using Com.Lanrania.Extension.Singleton;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class UIRegister : MonoBehaviour
+{
+}
