@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using EC;
 using Data;
 using EvroLio.Utils;
 using System;

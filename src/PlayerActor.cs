@@ -1,7 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.Common.JsonData;
 using System;
-using UMeng;
 using System.Collections.Generic;
 using EvroLio.RuntimeDataProtection;
 public class PlayerActor : Role

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using EvroLio.HotDataCenter;
 using System.Collections.Generic;
 
 public class PreBoot : MonoBehaviour

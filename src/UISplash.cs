@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Com.Lanrania.Extension.Singleton;
 
 /// <summary>
 /// Shows the splash logo for two seconds and then loads the PreBoot scene.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using EvroLio;
-using Com.Lanrania.Extension.Singleton;
 using ProtoCode;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using EvroLio;
-using Com.Lanrania.Extension.Singleton;
 using ProtoCode;
 
 /// <summary>

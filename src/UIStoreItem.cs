@@ -1,6 +1,5 @@
 using UnityEngine;
 using EvroLio;
-using Com.Lanrania.Extension.Singleton;
 using ProtoCode;
 
 /// <summary>

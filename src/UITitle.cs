@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using EvroLio;
-using Com.Lanrania.Extension.Singleton;
 using ProtoCode;
 
 /// <summary>

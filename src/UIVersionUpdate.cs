@@ -1,6 +1,5 @@
 using UnityEngine;
 using EvroLio;
-using Com.Lanrania.Extension.Singleton;
 
 /// <summary>
 /// Force-update screen; the button opens the update URL supplied by the server.

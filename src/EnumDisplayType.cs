@@ -1,0 +1,6 @@
+// How a role is drawn: its own shader, invisible or translucent.
+public enum EnumDisplayType {
+	Visibile,
+	InVisible,
+	Translucent
+}

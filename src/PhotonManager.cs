@@ -1,0 +1,50 @@
+using UnityEngine;
+
+// Connects to Photon and, while curPhotonState is Room, carries the local client into default_room; kept across scenes.
+public class PhotonManager : Photon.PunBehaviour {
+	private const string gameVersion = "1.0";
+	private static PhotonManager _instance;
+	public EnumPhotonState curPhotonState;
+	public string default_room;
+
+	public static PhotonManager instance {
+		get {
+			if (_instance == null) {
+				_instance = FindObjectOfType<PhotonManager>();
+				if (_instance == null) {
+					_instance = new GameObject("PhotonManager").AddComponent<PhotonManager>();
+				}
+			}
+			return _instance;
+		}
+	}
+
+	void Awake() {
+		if (_instance != null && _instance != this) {
+			Destroy(gameObject);
+			return;
+		}
+		_instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public void Connect() {
+		PhotonNetwork.ConnectUsingSettings(gameVersion);
+	}
+
+	public void JoinDefaultRoom() {
+		RoomOptions options = new RoomOptions();
+		options.MaxPlayers = (byte)PlayerData.Instance.roomPlayerCount;
+		PhotonNetwork.JoinOrCreateRoom(default_room, options, TypedLobby.Default);
+	}
+
+	public override void OnConnectedToMaster() {
+		if (curPhotonState == EnumPhotonState.Room) {
+			JoinDefaultRoom();
+		}
+	}
+
+	public override void OnJoinedRoom() {
+		Debug.Log("[PhotonManager] joined room " + PhotonNetwork.room.Name);
+	}
+}

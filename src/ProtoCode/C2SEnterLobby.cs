@@ -1,0 +1,8 @@
+// Matchmaking request, no fields.
+using ProtoBuf;
+
+namespace ProtoCode {
+	[ProtoContract]
+	public class C2SEnterLobby {
+	}
+}

@@ -1,0 +1,8 @@
+// Leave matchmaking, no fields.
+using ProtoBuf;
+
+namespace ProtoCode {
+	[ProtoContract]
+	public class C2SLeaveLobby {
+	}
+}

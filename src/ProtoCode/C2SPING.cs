@@ -1,0 +1,8 @@
+// Heartbeat request, no fields.
+using ProtoBuf;
+
+namespace ProtoCode {
+	[ProtoContract]
+	public class C2SPING {
+	}
+}

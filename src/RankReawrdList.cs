@@ -1,0 +1,3 @@
+// The leaderboard award table under the second name that DataManager also keeps.
+public class RankReawrdList : RankAwardList {
+}

@@ -1,0 +1,45 @@
+// Stand-in for UnityEngine.WWW (engine host): file:// and http:// downloads on a background task.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine {
+	public class WWW : CustomYieldInstruction, IDisposable {
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task task;
+		byte[] data;
+		string err;
+		public string url { get; private set; }
+
+		public WWW(string url) {
+			this.url = url;
+			task = Task.Run(async () => {
+				try {
+					if (url.StartsWith("http://") || url.StartsWith("https://")) {
+						using (var r = await http.GetAsync(url)) {
+							if (!r.IsSuccessStatusCode) throw new Exception((int)r.StatusCode + " " + r.ReasonPhrase);
+							data = await r.Content.ReadAsByteArrayAsync();
+						}
+					} else data = File.ReadAllBytes(url.StartsWith("file://") ? new Uri(url).LocalPath : url);
+				} catch (Exception e) { err = e.InnerException != null ? e.InnerException.Message : e.Message; }
+			});
+		}
+		// A short real-time wait per query lets local downloads finish within the frame that asks.
+		bool Done { get { return task.Wait(100); } }
+		public bool isDone { get { return Done; } }
+		public float progress { get { return Done ? 1f : 0f; } }
+		public string error { get { return Done ? err : null; } }
+		public byte[] bytes { get { return Done && data != null ? data : new byte[0]; } }
+		public string text {
+			get {
+				byte[] b = bytes;
+				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+			}
+		}
+		public override bool keepWaiting { get { return !Done; } }
+		public void Dispose() { }
+	}
+}
