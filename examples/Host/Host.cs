@@ -24,6 +24,7 @@ public class Host
 	public void Start(string scene)
 	{
 		output.WriteLine("assets: " + Engine.AssetsRoot);
+		Scenes.Register();
 		SceneManager.LoadScene(scene);
 		Engine.Step(Frame);
 	}

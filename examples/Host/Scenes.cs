@@ -1,0 +1,7 @@
+// The scene builders and prefabs the engine stand-in runs: one line per builder file.
+public static partial class Scenes
+{
+	public static void Register()
+	{
+	}
+}
