@@ -77,6 +77,7 @@ public class DebugManager : Singleton<DebugManager>
 				m_streamWriter.Close();
 				m_streamWriter = null;
 			}
+			m_Instance = null;
 		}
 	}
 

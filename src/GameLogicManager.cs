@@ -135,6 +135,7 @@ public class GameLogicManager : Singleton<GameLogicManager>
         {
 			int id = response.prop[i].index;
 			int value = response.prop[i].value;
+			if (id == (int)RolePropKey.Gold) PlayerData.Instance.gold = value;
 			// Assigning by index writes the server values over the current props.
 			PlayerData.Instance.role_mine.props[id] = value;
 			

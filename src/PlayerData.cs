@@ -45,7 +45,11 @@ public class PlayerData {
 
 	public int gold {
 		get { return GetProp(RolePropKey.Gold); }
-		set { SetProp(RolePropKey.Gold, value); }
+		set {
+			int change = value - gold;
+			SetProp(RolePropKey.Gold, value);
+			if (OnRefreshPlayerInfoCallback != null) OnRefreshPlayerInfoCallback(value, change);
+		}
 	}
 
 	public int diamonds {

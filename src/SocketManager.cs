@@ -61,6 +61,19 @@ public class SocketManager {
 		}
 	}
 
+	// Closes the link on purpose: no reconnect, and unread messages are dropped.
+	public void Close() {
+		TcpClient c = client;
+		client = null;
+		if (c != null) {
+			c.Close();
+		}
+		lock (received) {
+			received.Clear();
+		}
+		isReConnectSucessful = false;
+	}
+
 	public static T ProtoBuf_Deserialize<T>(byte[] data) {
 		using (MemoryStream ms = new MemoryStream(data)) {
 			return ProtoBuf.Serializer.Deserialize<T>(ms);

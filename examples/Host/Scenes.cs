@@ -3,5 +3,9 @@ public static partial class Scenes
 {
 	public static void Register()
 	{
+		RegisterSplash();
+		RegisterPreBoot();
+		RegisterGameLaunch();
+		RegisterLogin();
 	}
 }

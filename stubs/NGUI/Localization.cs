@@ -7,7 +7,11 @@ public static class Localization {
 	static string[] mLanguages;
 	static Dictionary<string, List<string>> mDict;
 
-	public static string language = "English";
+	// kept in PlayerPrefs as NGUI does, so it lasts as long as the player's settings
+	public static string language {
+		get { return PlayerPrefs.GetString("Language", "English"); }
+		set { PlayerPrefs.SetString("Language", value); }
+	}
 
 	public static string Get(string key) {
 		if (key == null) return null;

@@ -45,6 +45,7 @@ namespace UnityEngine {
 			foreach (var m in prefab.GetComponentsInChildren<MonoBehaviour>(true)) StopAll(m);
 			prefabs[resourcePath] = prefab;
 		}
+		public static void RegisterAsset(string resourcePath, Object asset) { prefabs[resourcePath] = asset; }
 
 		public static void Step(float dt = 1 / 30f) {
 			inFrame = true;

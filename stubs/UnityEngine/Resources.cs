@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (engine host): host-registered prefabs, else text files under Assets/Resources.
+// Stand-in for UnityEngine.Resources (engine host): host-registered prefabs, else text files (or blank audio clips) under Assets/Resources.
 using System;
 using System.IO;
 
@@ -11,12 +11,13 @@ namespace UnityEngine {
 				if (systemTypeInstance.IsInstanceOfType(o)) return o;
 				return o is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance) ? g.GetComponent(systemTypeInstance) : null;
 			}
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+			bool audio = systemTypeInstance == typeof(AudioClip);
+			if (!audio && !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			string full = Path.Combine(Engine.AssetsRoot, "Resources", path), dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
 				if (!f.EndsWith(".meta") && Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full))
-					return new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(full) };
+					return audio ? AudioClip.Create(Path.GetFileName(full), 0, 1, 44100, false) : new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(full) };
 			return null;
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
