@@ -28,10 +28,13 @@ public class MessageCenter : Singleton<MessageCenter> {
 				Debug.LogWarning("[MessageCenter] no observer for command " + command);
 				continue;
 			}
-			try {
-				h(data);
-			} catch (Exception e) {
-				Debug.LogError("[MessageCenter] command " + command + ": " + e);
+			// each observer on its own, so one that throws does not keep the message from the rest
+			foreach (Callback_NetMessage_Handle one in h.GetInvocationList()) {
+				try {
+					one(data);
+				} catch (Exception e) {
+					Debug.LogError("[MessageCenter] command " + command + ": " + e);
+				}
 			}
 		}
 	}

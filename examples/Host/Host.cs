@@ -63,7 +63,10 @@ public class Host
 
 	public static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find("/" + path.Trim('/'));
+		// a trailing #K picks the K-th child (from 0) of the found object's parent, for rows of one name
+		string[] at = path.Trim('/').Split('#');
+		GameObject go = GameObject.Find("/" + at[0]);
+		if (go != null && at.Length > 1) go = go.transform.parent.GetChild(int.Parse(at[1])).gameObject;
 		if (go == null) throw new ArgumentException("no active object at " + path);
 		return go;
 	}

@@ -7,5 +7,7 @@ public static partial class Scenes
 		RegisterPreBoot();
 		RegisterGameLaunch();
 		RegisterLogin();
+		RegisterTitle();
+		RegisterMap();
 	}
 }

@@ -53,7 +53,7 @@ public class NetworkTests : IDisposable
 	}
 
 	// frames of no time until the condition holds: replies come in on the socket thread
-	static void Until(Func<bool> done)
+	internal static void Until(Func<bool> done)
 	{
 		var clock = Stopwatch.StartNew();
 		while (!done())
