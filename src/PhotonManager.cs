@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Connects to Photon and, while curPhotonState is Room, carries the local client into default_room; kept across scenes.
+// Connects to Photon and carries the local client into default_room, again after a drop in a match; kept across scenes.
 public class PhotonManager : Photon.PunBehaviour {
 	private const string gameVersion = "1.0";
 	private static PhotonManager _instance;
@@ -39,12 +39,24 @@ public class PhotonManager : Photon.PunBehaviour {
 	}
 
 	public override void OnConnectedToMaster() {
-		if (curPhotonState == EnumPhotonState.Room) {
+		if (curPhotonState == EnumPhotonState.Room || curPhotonState == EnumPhotonState.Game) {
 			JoinDefaultRoom();
 		}
 	}
 
 	public override void OnJoinedRoom() {
 		Debug.Log("[PhotonManager] joined room " + PhotonNetwork.room.Name);
+		if (curPhotonState == EnumPhotonState.Game) {
+			GameMain.Instance.DroppedReConnect();
+			GameMain.Instance.HideNetReconnected();
+		}
+	}
+
+	// A drop during an online match shows the reconnect label and rejoins the room, where the player is made again.
+	public override void OnDisconnectedFromPhoton() {
+		if (curPhotonState == EnumPhotonState.Game && !PlayerData.Instance.isAIModel && GameMain.Instance != null && GameMain.Instance.localPlayerActor != null) {
+			GameMain.Instance.ShowNetReconnected();
+			Connect();
+		}
 	}
 }

@@ -63,10 +63,16 @@ public class Host
 
 	public static GameObject Find(string path)
 	{
-		// a trailing #K picks the K-th child (from 0) of the found object's parent, for rows of one name
+		// #K picks the K-th child (from 0) of the found object's parent, for rows of one name; a /path after it goes on down
 		string[] at = path.Trim('/').Split('#');
 		GameObject go = GameObject.Find("/" + at[0]);
-		if (go != null && at.Length > 1) go = go.transform.parent.GetChild(int.Parse(at[1])).gameObject;
+		if (go != null && at.Length > 1)
+		{
+			string[] k = at[1].Split(new[] { '/' }, 2);
+			Transform t = go.transform.parent.GetChild(int.Parse(k[0]));
+			if (k.Length > 1) t = t.Find(k[1]);
+			go = t == null ? null : t.gameObject;
+		}
 		if (go == null) throw new ArgumentException("no active object at " + path);
 		return go;
 	}

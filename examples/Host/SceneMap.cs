@@ -72,6 +72,10 @@ public static partial class Scenes
 			small.bigRing = Node("BigRing", small.gameObject);
 			gm.killTipsRoot = Node("KillTips", ui);
 			gm.killInfoPrefab = Part<UILabel>("KillInfo", ui, false).gameObject;
+			// each feed line fades out after three seconds and is handed back to GameMain
+			var fade = gm.killInfoPrefab.AddComponent<TweenAlpha>();
+			(fade.from, fade.to, fade.delay) = (1, 0, 3);
+			fade.onFinished.Add(new EventDelegate(gm, "HideKillInfo"));
 			gm.poisonEffect = Node("PoisonEffect", ui, false);
 			gm.netReconnected = Node("NetReconnected", ui, false);
 			gm.netReconnectedLabel = Part<UILabel>("Label", gm.netReconnected);

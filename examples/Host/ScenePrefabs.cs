@@ -31,6 +31,7 @@ public static partial class Scenes
 		role.ac = go.AddComponent<CharacterController>();
 		var actor = role.actor = Part<Actor>("Actor", go);
 		actor.animator = actor.gameObject.AddComponent<Animator>();
+		actor.curItemId = ""; // as a saved prefab holds it: the engine serializes strings as never null
 		actor.body = Node("Body", actor.gameObject);
 		actor.body.AddComponent<SkinnedMeshRenderer>();
 		actor.l_hand = Node("L_Hand", actor.gameObject);

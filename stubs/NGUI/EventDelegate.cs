@@ -9,6 +9,7 @@ public class EventDelegate {
 	public string methodName;
 	Callback mCall;
 
+	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCall = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 

@@ -1,5 +1,6 @@
-// Stand-in for Photon PUN's PhotonNetwork (network library and its cloud): one local client, master of its own room.
+// Stand-in for Photon PUN's PhotonNetwork (network library and its cloud): one local client, master of the room it makes.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -7,9 +8,11 @@ public static class PhotonNetwork {
 	public static readonly PhotonPlayer player = new PhotonPlayer(true, 1, "");
 	public static bool connected { get; private set; }
 	public static Room room { get; private set; }
-	public static bool isMasterClient { get { return room != null; } }
-	public static PhotonPlayer[] playerList { get { return room != null ? new PhotonPlayer[] { player } : new PhotonPlayer[0]; } }
-	static int lastViewId;
+	public static PhotonPlayer masterClient { get; private set; }
+	public static bool isMasterClient { get { return room != null && masterClient == player; } }
+	public static PhotonPlayer[] playerList { get { return room != null ? players.ToArray() : new PhotonPlayer[0]; } }
+	static readonly List<PhotonPlayer> players = new List<PhotonPlayer> { player };
+	static int lastViewId, lastActorId = 1;
 
 	public static bool ConnectUsingSettings(string gameVersion) {
 		connected = true;
@@ -23,20 +26,65 @@ public static class PhotonNetwork {
 			return false;
 		}
 		room = new Room(roomName, roomOptions == null ? (byte)0 : roomOptions.MaxPlayers);
+		masterClient = player;
 		SendMonoMessage("OnJoinedRoom");
 		return true;
 	}
 
 	public static bool LeaveRoom() {
 		if (room == null) return false;
-		room = null;
+		Clear();
 		SendMonoMessage("OnLeftRoom");
 		return true;
+	}
+
+	static void Clear() {
+		room = null;
+		masterClient = null;
+		players.RemoveRange(1, players.Count - 1);
+	}
+
+	public static bool SetMasterClient(PhotonPlayer masterClientPlayer) {
+		if (!isMasterClient || !players.Contains(masterClientPlayer)) return false;
+		masterClient = masterClientPlayer;
+		SendMonoMessage("OnMasterClientSwitched", masterClientPlayer);
+		return true;
+	}
+
+	// Stand-in hooks for what the cloud reports: a remote player joins or leaves the room (a leaving master hands over
+	// to the local player, the lowest actor id), and the link drops (PUN's cleanup destroys the local player's objects).
+	public static PhotonPlayer AddRemotePlayer(string nickName) {
+		PhotonPlayer p = new PhotonPlayer(false, ++lastActorId, nickName);
+		players.Add(p);
+		SendMonoMessage("OnPhotonPlayerConnected", p);
+		return p;
+	}
+
+	public static void RemoveRemotePlayer(PhotonPlayer p) {
+		if (p.IsLocal || !players.Remove(p)) return;
+		SendMonoMessage("OnPhotonPlayerDisconnected", p);
+		if (masterClient == p) {
+			masterClient = players[0];
+			SendMonoMessage("OnMasterClientSwitched", masterClient);
+		}
+	}
+
+	public static void DropConnection() {
+		foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType(typeof(PhotonView)))
+			if (v.owner == player) UnityEngine.Object.Destroy(v.gameObject);
+		Clear();
+		connected = false;
+		SendMonoMessage("OnDisconnectedFromPhoton");
 	}
 
 	public static int GetPing() { return 0; }
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data = null) {
+		return Instantiate(player, prefabName, position, rotation, data);
+	}
+
+	// Also a stand-in hook: a remote player's PhotonNetwork.Instantiate arriving here.
+	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null) {
 		GameObject prefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
 		if (prefab == null || room == null) {
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + (room == null ? ". Client should be in a room." : ". Not found in Resources."));
@@ -45,8 +93,8 @@ public static class PhotonNetwork {
 		// The ids are set on the prefab's views while it is cloned, so the clone's Awake sees them.
 		PhotonView[] views = prefab.GetComponentsInChildren<PhotonView>(true);
 		foreach (PhotonView v in views) {
-			v.viewID = player.ID * 1000 + ++lastViewId;
-			v.owner = player;
+			v.viewID = owner.ID * 1000 + ++lastViewId;
+			v.owner = owner;
 			v.instantiationData = data;
 		}
 		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);

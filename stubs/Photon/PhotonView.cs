@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN's PhotonView: network id and owner; RPCs to this client run the [PunRPC] methods locally.
+// Stand-in for Photon PUN's PhotonView: network id and owner; RPCs to this client run the [PunRPC] methods locally, streams go through OnPhotonSerializeView.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -8,6 +8,24 @@ public class PhotonView : MonoBehaviour {
 	public PhotonPlayer owner;
 	public object[] instantiationData;
 	public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient : owner.IsLocal; } }
+	float sendTime;
+
+	// Ten times a second the owner writes its views for the others (PUN sends nothing while alone); none receive here.
+	void Update() {
+		sendTime += Time.deltaTime;
+		if (sendTime < 0.1f) return;
+		sendTime = 0f;
+		if (isMine && PhotonNetwork.room != null && PhotonNetwork.room.PlayerCount > 1) SerializeView(new PhotonStream(true, null), new PhotonMessageInfo(PhotonNetwork.player, Time.time, this));
+	}
+
+	public void DeserializeView(PhotonStream stream, PhotonMessageInfo info) { SerializeView(stream, info); }
+
+	public void SerializeView(PhotonStream stream, PhotonMessageInfo info) {
+		foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) {
+			MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (m != null) m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, new object[] { stream, info }, null);
+		}
+	}
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) {
 		if (target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered && (target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient)) Execute(methodName, parameters);

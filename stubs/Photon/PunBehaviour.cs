@@ -4,5 +4,6 @@ namespace Photon {
 		public virtual void OnConnectedToMaster() { }
 		public virtual void OnJoinedRoom() { }
 		public virtual void OnLeftRoom() { }
+		public virtual void OnDisconnectedFromPhoton() { }
 	}
 }
