@@ -120,6 +120,8 @@ public class Host
 		if (label != null) line += " \"" + label.text + "\"";
 		var text = t.GetComponent<Text>();
 		if (text != null) line += " \"" + text.text + "\"";
+		var field = t.GetComponent<InputField>();
+		if (field != null) line += " [" + field.text + "]";
 		output.WriteLine(line);
 		foreach (Transform child in t) Show(child, depth + 1);
 	}

@@ -60,7 +60,7 @@ namespace GameServer {
 		void Handle(int command, byte[] data) {
 			switch (command) {
 			case ProtocolCommand.protobuf_Ping:
-				Send(command, new C2SPING());
+				// the heartbeat only keeps the link; the client listens for no answer
 				return;
 			case ProtocolCommand.protobuf_CreatRole:
 				C2SCreatRole create = SocketManager.ProtoBuf_Deserialize<C2SCreatRole>(data);
