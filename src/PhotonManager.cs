@@ -1,6 +1,6 @@
+// Connects to Photon and carries the local client into default_room, again after a drop in a match; kept across scenes.
 using UnityEngine;
 
-// Connects to Photon and carries the local client into default_room, again after a drop in a match; kept across scenes.
 public class PhotonManager : Photon.PunBehaviour {
 	private const string gameVersion = "1.0";
 	private static PhotonManager _instance;

@@ -40,7 +40,6 @@ public class PlayerData {
 
 	public int Level {
 		get { return GetProp(RolePropKey.Level); }
-		set { SetProp(RolePropKey.Level, value); }
 	}
 
 	public int gold {

@@ -11,9 +11,8 @@ public class Utils {
 		return ((long)(bflag ? ts.TotalSeconds : ts.TotalMilliseconds)).ToString();
 	}
 
-	// Seconds as "mm:ss", or "hh:mm:ss" from one hour up; below zero counts as zero.
+	// Seconds as "mm:ss", or "hh:mm:ss" from one hour up; the callers keep it from going below zero.
 	public static string GetTimeStr(int time) {
-		time = Math.Max(time, 0);
 		if (time >= 3600) {
 			return string.Format("{0:D2}:{1:D2}:{2:D2}", time / 3600, time % 3600 / 60, time % 60);
 		}

@@ -34,7 +34,6 @@ namespace EnhancedUI.EnhancedScroller {
 			for (int i = 0; i < count; i++) {
 				EnhancedScrollerCellView v = Delegate.GetCellView(this, i, i);
 				v.dataIndex = i;
-				v.cellIndex = i;
 				v.transform.localPosition = new Vector3(0f, 0f - y, 0f);
 				v.gameObject.SetActive(true);
 				active.Add(v);

@@ -5,6 +5,5 @@ namespace EnhancedUI.EnhancedScroller {
 	public class EnhancedScrollerCellView : MonoBehaviour {
 		public string cellIdentifier;
 		public int dataIndex;
-		public int cellIndex;
 	}
 }

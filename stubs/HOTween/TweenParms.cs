@@ -5,7 +5,6 @@ using Holoville.HOTween.Core;
 namespace Holoville.HOTween {
 	public class TweenParms {
 		internal readonly List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
-		internal EaseType easeType = EaseType.Linear;
 		internal TweenDelegate.TweenCallback onComplete;
 
 		public TweenParms Prop(string propName, object endValue) {
@@ -14,7 +13,6 @@ namespace Holoville.HOTween {
 		}
 
 		public TweenParms Ease(EaseType easeType) {
-			this.easeType = easeType;
 			return this;
 		}
 

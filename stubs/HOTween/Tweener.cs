@@ -1,4 +1,4 @@
-// Stand-in for HOTween's Holoville.HOTween.Tweener: moves named fields/properties of a target to end values over time.
+// Stand-in for HOTween's Holoville.HOTween.Tweener: moves named Vector3 fields/properties of a target to end values over time.
 using System.Reflection;
 using UnityEngine;
 
@@ -48,10 +48,7 @@ namespace Holoville.HOTween {
 		}
 
 		static object Lerp(object a, object b, float t) {
-			if (a is float) return (float)a + (System.Convert.ToSingle(b) - (float)a) * t;
 			if (a is Vector3) return Vector3.Lerp((Vector3)a, (Vector3)b, t);
-			if (a is Vector2) return Vector2.Lerp((Vector2)a, (Vector2)b, t);
-			if (a is Color) return Color.Lerp((Color)a, (Color)b, t);
 			return t < 1f ? a : b;
 		}
 	}

@@ -25,7 +25,7 @@ public static class PhotonNetwork {
 			Debug.LogError("JoinOrCreateRoom failed: " + (connected ? "already in a room" : "not connected"));
 			return false;
 		}
-		room = new Room(roomName, roomOptions == null ? (byte)0 : roomOptions.MaxPlayers);
+		room = new Room(roomName);
 		masterClient = player;
 		SendMonoMessage("OnJoinedRoom");
 		return true;
@@ -79,12 +79,12 @@ public static class PhotonNetwork {
 
 	public static int GetPing() { return 0; }
 
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data = null) {
-		return Instantiate(player, prefabName, position, rotation, data);
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) {
+		return Instantiate(player, prefabName, position, rotation);
 	}
 
 	// Also a stand-in hook: a remote player's PhotonNetwork.Instantiate arriving here.
-	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null) {
+	public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation) {
 		GameObject prefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
 		if (prefab == null || room == null) {
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + (room == null ? ". Client should be in a room." : ". Not found in Resources."));
@@ -95,13 +95,11 @@ public static class PhotonNetwork {
 		foreach (PhotonView v in views) {
 			v.viewID = owner.ID * 1000 + ++lastViewId;
 			v.owner = owner;
-			v.instantiationData = data;
 		}
 		GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
 		foreach (PhotonView v in views) {
 			v.viewID = 0;
 			v.owner = null;
-			v.instantiationData = null;
 		}
 		return go;
 	}

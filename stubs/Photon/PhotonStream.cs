@@ -6,7 +6,6 @@ public class PhotonStream {
 	readonly List<object> data;
 	int readIndex;
 	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
 
 	public PhotonStream(bool write, object[] incomingData) {
 		isWriting = write;

@@ -6,7 +6,6 @@ using UnityEngine;
 public class PhotonView : MonoBehaviour {
 	public int viewID;
 	public PhotonPlayer owner;
-	public object[] instantiationData;
 	public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient : owner.IsLocal; } }
 	float sendTime;
 
@@ -40,17 +39,16 @@ public class PhotonView : MonoBehaviour {
 			Debug.LogError("RPC " + methodName + " not sent: the client is not in a room.");
 			return;
 		}
-		PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
 		bool found = false;
-		foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) found |= CallRpc(mb, methodName, args ?? new object[0], info);
+		foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) found |= CallRpc(mb, methodName, args ?? new object[0]);
 		if (!found) Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC] attribute that takes these arguments.");
 	}
 
-	static bool CallRpc(MonoBehaviour mb, string methodName, object[] args, PhotonMessageInfo info) {
+	static bool CallRpc(MonoBehaviour mb, string methodName, object[] args) {
 		for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 				if (m.Name != methodName || !m.IsDefined(typeof(PunRPC), true)) continue;
-				object[] call = Bind(m.GetParameters(), args, info);
+				object[] call = Bind(m.GetParameters(), args);
 				if (call == null) continue;
 				m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, call, null);
 				return true;
@@ -59,27 +57,20 @@ public class PhotonView : MonoBehaviour {
 		return false;
 	}
 
-	// Missing trailing arguments take the parameters' defaults; a last PhotonMessageInfo parameter gets the info.
-	static object[] Bind(ParameterInfo[] ps, object[] args, PhotonMessageInfo info) {
-		int n = ps.Length;
-		bool withInfo = n > 0 && ps[n - 1].ParameterType == typeof(PhotonMessageInfo);
-		if (withInfo) n--;
-		if (args.Length > n) return null;
+	// Missing trailing arguments take the parameters' defaults.
+	static object[] Bind(ParameterInfo[] ps, object[] args) {
+		if (args.Length > ps.Length) return null;
 		object[] r = new object[ps.Length];
-		for (int i = 0; i < n; i++) {
-			Type pt = ps[i].ParameterType;
+		for (int i = 0; i < ps.Length; i++) {
 			if (i >= args.Length) {
 				if (!ps[i].HasDefaultValue) return null;
 				r[i] = ps[i].DefaultValue;
-			} else if (args[i] == null || pt.IsInstanceOfType(args[i])) {
+			} else if (args[i] == null || ps[i].ParameterType.IsInstanceOfType(args[i])) {
 				r[i] = args[i];
-			} else if (args[i] is IConvertible && typeof(IConvertible).IsAssignableFrom(pt) && !pt.IsEnum) {
-				r[i] = Convert.ChangeType(args[i], pt);
 			} else {
 				return null;
 			}
 		}
-		if (withInfo) r[n] = info;
 		return r;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (engine host): paths, platform facts and the log callbacks.
+// Stand-in for UnityEngine.Application (engine host): paths, system language, OpenURL and the log callbacks.
 using System.IO;
 
 namespace UnityEngine {
@@ -16,19 +16,9 @@ namespace UnityEngine {
 
 		public static string dataPath { get { return Engine.AssetsRoot; } }
 		public static string streamingAssetsPath { get { return Path.Combine(Engine.AssetsRoot, "StreamingAssets"); } }
-		public static string persistentDataPath {
-			get { string p = Path.Combine(Path.GetTempPath(), "UnityPersistentData"); Directory.CreateDirectory(p); return p; }
-		}
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isPlaying { get { return true; } }
-		public static string version = "1.0";
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static string openedURL { get; private set; }
 		public static void OpenURL(string url) { openedURL = url; Debug.Log("[Application] OpenURL " + url); }
-		public static void Quit() { Debug.Log("[Application] Quit"); }
 
 		internal static void Reset() {
 			registered = null; openedURL = null;
@@ -36,9 +26,5 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
-	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 }

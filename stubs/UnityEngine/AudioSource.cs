@@ -2,9 +2,8 @@
 namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
-		public float volume = 1f;
-		public float time;
+		public bool loop, playOnAwake = true;
+		float time;
 		bool playing, paused;
 		public bool isPlaying { get { return playing && !paused; } }
 
@@ -12,7 +11,6 @@ namespace UnityEngine {
 		public void Play() { playing = clip != null; paused = false; time = 0f; }
 		public void Stop() { playing = paused = false; time = 0f; }
 		public void Pause() { paused = true; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 		void Update() {
 			if (!isPlaying) return;
 			if (clip == null) { Stop(); return; }

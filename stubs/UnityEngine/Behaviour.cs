@@ -9,7 +9,6 @@ namespace UnityEngine {
 			get { return enabled0; }
 			set { if (enabled0 != value) { enabled0 = value; Refresh(); } }
 		}
-		public bool isActiveAndEnabled { get { return onEnabled; } }
 		internal void Refresh() {
 			if (destroyed || !gameObject.activeInHierarchy) {
 				if (onEnabled) { onEnabled = false; Message("OnDisable"); }

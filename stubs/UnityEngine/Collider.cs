@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled = true;
 		public bool isTrigger;
-		public Bounds bounds { get { return Shape(); } }
 		internal virtual Bounds Shape() { return Box(Vector3.zero, Vector3.one); }
 		internal bool Live { get { return this != null && enabled && gameObject.activeInHierarchy; } }
 		// World box of a local box (center, size) after the transform's scale and rotation.

@@ -8,17 +8,16 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public static class Engine {
-		internal class Invocation { internal MonoBehaviour owner; internal string method; internal float at, rate; }
+		internal class Invocation { internal MonoBehaviour owner; internal string method; internal float at; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-		internal static Scene activeScene = new Scene("", -1);
+		internal static Scene activeScene = new Scene("");
 		static string pendingScene;
 		static bool inFrame;
 
@@ -35,7 +34,6 @@ namespace UnityEngine {
 		}
 
 		public static void RegisterScene(string name, Action builder) {
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = builder;
 		}
 		public static void RegisterPrefab(string resourcePath, GameObject prefab) {
@@ -55,11 +53,11 @@ namespace UnityEngine {
 				Each("FixedUpdate");
 				Physics.Step();
 				Each("Update");
-				RunRoutines(false);
+				RunRoutines();
 				foreach (var i in invokes.ToArray()) {
 					if (i.owner.destroyed) { invokes.Remove(i); continue; }
 					if (Time.time < i.at || !invokes.Contains(i)) continue;
-					if (i.rate > 0f) i.at += i.rate; else invokes.Remove(i);
+					invokes.Remove(i);
 					var m = FindMethod(i.owner.GetType(), i.method, 0);
 					if (m != null) Call(i.owner, m, null);
 					else Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
@@ -69,7 +67,6 @@ namespace UnityEngine {
 					op.progress = Math.Min(0.9f, op.progress + 0.3f);
 					if (op.progress >= 0.9f && op.allowSceneActivation && pendingScene == null) pendingScene = op.scene;
 				}
-				RunRoutines(true);
 				Each("OnGUI");
 				foreach (var p in pendingDestroy.ToArray())
 					if (Time.time >= p.Value) { pendingDestroy.Remove(p); p.Key.DestroyNow(); }
@@ -90,8 +87,8 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method) {
-			var c = new Coroutine { owner = owner, routine = routine, method = method };
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine) {
+			var c = new Coroutine { owner = owner, routine = routine };
 			routines.Add(c);
 			Advance(c);
 			return c;
@@ -103,20 +100,18 @@ namespace UnityEngine {
 			if (!more) { c.done = true; return; }
 			object w = c.routine.Current;
 			if (w is WaitForSeconds s) c.until = Time.time + s.seconds;
-			else if (w is IEnumerator e && !(w is CustomYieldInstruction)) w = StartRoutine(c.owner, e, null);
+			else if (w is IEnumerator e && !(w is CustomYieldInstruction)) w = StartRoutine(c.owner, e);
 			c.wait = w;
 		}
-		static void RunRoutines(bool endOfFrame) {
+		static void RunRoutines() {
 			foreach (var c in routines.ToArray()) {
-				if (c.done || (c.frame == Time.frameCount && !(endOfFrame && c.wait is WaitForEndOfFrame))) continue;
+				if (c.done || c.frame == Time.frameCount) continue;
 				if (c.owner.destroyed) { c.done = true; continue; }
 				object w = c.wait;
-				bool ready = w == null ? !endOfFrame
-					: w is WaitForEndOfFrame ? endOfFrame
-					: w is WaitForSeconds ? Time.time >= c.until
+				bool ready = w is WaitForSeconds ? Time.time >= c.until
 					: w is CustomYieldInstruction y ? !y.keepWaiting
 					: w is Coroutine n ? n.done
-					: w is AsyncOperation a ? a.isDone : !endOfFrame;
+					: w is AsyncOperation a ? a.isDone : true;
 				if (ready) Advance(c);
 			}
 			routines.RemoveAll(c => c.done);
@@ -151,7 +146,7 @@ namespace UnityEngine {
 		}
 		static void DoLoad(string name) {
 			foreach (var go in objects.ToArray()) if (go.transform.parent == null && !go.keep && !go.stored) go.DestroyNow();
-			activeScene = new Scene(name, sceneOrder.IndexOf(name));
+			activeScene = new Scene(name);
 			Time.levelLoadTime = Time.time;
 			scenes[name]();
 			foreach (var op in loads.ToArray()) if (op.scene == name && op.allowSceneActivation) { op.progress = 1f; op.isDone = true; loads.Remove(op); }
@@ -160,8 +155,8 @@ namespace UnityEngine {
 		public static void Reset() {
 			foreach (var go in objects.ToArray()) if (go.transform.parent == null) go.DestroyNow();
 			objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); loads.Clear(); methods.Clear();
-			activeScene = new Scene("", -1);
+			scenes.Clear(); prefabs.Clear(); loads.Clear(); methods.Clear();
+			activeScene = new Scene("");
 			pendingScene = null;
 			Time.Reset();
 			PlayerPrefs.DeleteAll();

@@ -8,7 +8,6 @@ namespace UnityEngine {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelf0 = true, keep, stored;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		internal GameObject(string name, bool unused) {
@@ -17,7 +16,6 @@ namespace UnityEngine {
 			Attach(transform);
 			Engine.objects.Add(this);
 		}
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		public GameObject(string name, params Type[] components) : this(name, false) { foreach (var t in components) AddComponent(t); }
 
@@ -56,10 +54,6 @@ namespace UnityEngine {
 			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public Component GetComponent(string type) {
-			foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return Collect(type, false, 0).ToArray(); }
 		public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
@@ -70,10 +64,6 @@ namespace UnityEngine {
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, includeInactive, 1).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c); }
-		public T GetComponentInParent<T>() {
-			for (Transform t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent(typeof(T)); if (c != null) return (T)(object)c; }
-			return default(T);
-		}
 		List<Component> Collect(Type type, bool inactive, int depth, List<Component> r = null) {
 			r = r ?? new List<Component>();
 			if (depth > 0 && !inactive && !activeInHierarchy) return r;
@@ -81,8 +71,6 @@ namespace UnityEngine {
 			if (depth > 0) foreach (var t in transform.children) t.gameObject.Collect(type, inactive, depth + 1, r);
 			return r;
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public static GameObject Find(string name) {
 			string[] parts = name.Split('/');
@@ -98,15 +86,9 @@ namespace UnityEngine {
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			bool any = false;
-			foreach (var c in Collect(typeof(Behaviour), false, 1)) any |= c.gameObject.DeliverTo((Behaviour)c, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 		bool Deliver(string methodName, object value) {
 			bool any = false;

@@ -20,13 +20,8 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 		public static Object Instantiate(Object original) { return Clone(original, null, false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
 
 		static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation) {
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -50,7 +45,7 @@ namespace UnityEngine {
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map) {
 			var go = new GameObject(src.name, false);
-			go.tag = src.tag; go.layer = src.layer; go.activeSelf0 = src.activeSelf0;
+			go.tag = src.tag; go.activeSelf0 = src.activeSelf0;
 			Transform s = src.transform, t = go.transform;
 			t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale;
 			map[src] = go; map[s] = t;
@@ -110,8 +105,7 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) obj.DestroyNow(); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { destroyed = true; }
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

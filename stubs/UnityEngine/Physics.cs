@@ -34,7 +34,7 @@ namespace UnityEngine {
 				if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > best) continue;
 				best = d;
 				hit = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hit;
 		}

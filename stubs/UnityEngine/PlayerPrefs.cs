@@ -6,14 +6,9 @@ namespace UnityEngine {
 		static readonly Dictionary<string, object> store = new Dictionary<string, object>();
 		static T Get<T>(string key, T defaultValue) { return store.TryGetValue(key, out var v) && v is T t ? t : defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { store[key] = value; }
-		public static void SetFloat(string key, float value) { store[key] = value; }
 		public static void SetString(string key, string value) { store[key] = value; }
-		public static bool HasKey(string key) { return store.ContainsKey(key); }
-		public static void DeleteKey(string key) { store.Remove(key); }
 		public static void DeleteAll() { store.Clear(); }
-		public static void Save() { }
 	}
 }

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.RaycastHit (engine host): what a raycast hit.
 namespace UnityEngine {
 	public struct RaycastHit {
-		public Vector3 point;
-		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}

@@ -20,6 +20,5 @@ namespace UnityEngine {
 					return audio ? AudioClip.Create(Path.GetFileName(full), 0, 1, 44100, false) : new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(full) };
 			return null;
 		}
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 }

@@ -2,6 +2,5 @@
 namespace UnityEngine {
 	public static class Screen {
 		public static int width = 1280, height = 720, sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi = 320f;
 	}
 }

@@ -3,24 +3,20 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		internal static float levelLoadTime;
 
 		internal static void Advance(float dt) {
 			frameCount++;
 			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
 		internal static void Reset() {
-			time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f;
+			time = deltaTime = unscaledDeltaTime = levelLoadTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -11,10 +11,8 @@ namespace UnityEngine {
 		readonly Task task;
 		byte[] data;
 		string err;
-		public string url { get; private set; }
 
 		public WWW(string url) {
-			this.url = url;
 			task = Task.Run(async () => {
 				try {
 					if (url.StartsWith("http://") || url.StartsWith("https://")) {
@@ -29,12 +27,10 @@ namespace UnityEngine {
 		// A short real-time wait per query lets local downloads finish within the frame that asks.
 		bool Done { get { return task.Wait(100); } }
 		public bool isDone { get { return Done; } }
-		public float progress { get { return Done ? 1f : 0f; } }
 		public string error { get { return Done ? err : null; } }
-		public byte[] bytes { get { return Done && data != null ? data : new byte[0]; } }
 		public string text {
 			get {
-				byte[] b = bytes;
+				byte[] b = Done && data != null ? data : new byte[0];
 				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
 				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 			}

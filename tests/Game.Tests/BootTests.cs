@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -121,25 +122,37 @@ public class BootTests : IDisposable
 		Start("GameLaunch");
 		Assert.True(RunTo(() => At("Login")));
 		Engine.Step();
+		var p = PlayerData.Instance;
+		p.itemDict.Clear();
 		Host.Click(Host.Find("Login/Notice/Close"));
 		Assert.True(RunTo(() => GameObject.Find("/Login/SelectRole") != null));
 		var name = Host.Find("Login/SelectRole/Name").GetComponent<InputField>();
-		Assert.NotEqual("", name.text);
+		Assert.Contains(Singleton<DataManager>.Instance.nickNameDataList.dataList, n => name.text.StartsWith(n.prefixEn) && name.text.Length > n.prefixEn.Length);
+		// a name the bad-character rules refuse sends nothing
+		Assert.Equal(new[] { false, false, false, false, true }, new[] { "Ann,2", "TheAdmin", "  ", new string('a', 17), new string('a', 16) }.Select(Utils.ValidateNewplayerName));
+		name.text = "a<b";
+		Host.Click(Host.Find("Login/SelectRole/Play"));
 		name.text = "B" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		Host.Click(Host.Find("Login/SelectRole/Play"));
 		Assert.True(RunTo(() => At("Title_NGUI")));
-		Assert.Equal(name.text, PlayerData.Instance.nickName);
-		int role = PlayerData.Instance.role_mine.roleID;
-		Assert.True(role > 0);
-		Assert.NotEqual("", PlayerPrefs.GetString("uid"));
+		int role = p.role_mine.roleID;
+		var account = GameServer.Accounts.Login(p.uid);
+		Assert.Equal((name.text, name.text, role, 1000, p.uid), (p.nickName, account.nickName, account.role.roleID, p.gold, PlayerPrefs.GetString("uid")));
+		var worn = Assert.Single(p.itemDict.Values);
+		Assert.Equal(("role_man_1", 1, "role_man_1"), (worn.itemID, worn.itemType, p.role_mine.modelID));
 
-		PlayerData.Instance.role_mine = new ProtoCode.RoleInfo();
+		// the server drops the link: the client opens it again and enters the game anew
+		p.itemDict.Clear();
+		GameServer.Server.Stop();
+		GameServer.Server.Start(game);
+		Assert.True(RunTo(() => p.itemDict.ContainsKey("role_man_1"), 100f));
+
+		p.role_mine = new ProtoCode.RoleInfo();
 		SocketManager.Instance.Close();
 		ServerManager.showNotice = false;
 		SceneManager.LoadScene("Login");
 		Assert.True(RunTo(() => At("Title_NGUI")));
-		Assert.Equal(role, PlayerData.Instance.role_mine.roleID);
-		Assert.Equal(name.text, PlayerData.Instance.nickName);
+		Assert.Equal((role, name.text), (p.role_mine.roleID, p.nickName));
 	}
 
 	[Fact]

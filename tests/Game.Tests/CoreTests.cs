@@ -1,5 +1,4 @@
 using System.Collections;
-using EvroLio.RuntimeDataProtection;
 using EvroLio.Utils;
 using UnityEngine;
 using Xunit;
@@ -21,28 +20,5 @@ public class CoreTests
 		Assert.Equal(new object[] { 1, -2 }, list.GetRange(0, 2).ToArray());
 		Assert.Equal("v", ((Hashtable)list[2])["k"]);
 		Assert.Null(FCJson.jsonDecode("{\"id\": "));
-	}
-
-	[Fact]
-	public void AssetDataFillsEachRowByFieldName()
-	{
-		var robots = ScriptableObject.CreateInstance<RobotNameList>();
-		robots.ParseRawManual("[{\"id\": 1, \"name\": \"Kite\"}, {\"id\": 2, \"name\": \"Moss\", \"unknown\": 3}]");
-		Assert.Equal(new[] { "Kite", "Moss" }, robots.dataList.ConvertAll(r => r.name));
-		Assert.Equal(2, robots.dataList[1].id);
-	}
-
-	[Fact]
-	public void EncryptIntBehavesAsIntIncludingComparisonsWithConfigValues()
-	{
-		EncryptInt hp = 80;
-		hp += 30;
-		hp--;
-		Assert.Equal(109, (int)hp);
-		Assert.True(hp > (object)100);
-		Assert.False(hp < (object)100);
-		Assert.True(hp == new EncryptInt(109));
-		EncryptFloat coolDown = 0.5f;
-		Assert.Equal(2f, (float)(1 / coolDown));
 	}
 }

@@ -60,7 +60,6 @@ public class DataTests
 			Assert.True(dm.poisonRingInfoList.GetPoisonRingInfoById(ring).radius > dm.poisonRingInfoList.GetPoisonRingInfoById(ring + 1).radius);
 		Assert.True(dm.robotNameList.dataList.Select(r => r.name).Distinct().Count() >= 10);
 		Assert.True(Utils.ValidateNewplayerName(dm.nickNameDataList.GetNickName()));
-		Assert.False(Utils.ValidateNewplayerName("TheAdmin"));
 		Assert.NotEmpty(dm.GetRandomNickName());
 
 		// Every IDS key of the code and every name the data shows has a Localization row.

@@ -254,12 +254,11 @@ public class ManagersTests : IDisposable
 	}
 
 	[Fact]
-	public void PropChangeShowsGoldChangesAndFadesTheChangeAfterASecond()
+	public void PropChangeShowsSignedGoldChangesAndFadesTheChangeAfterASecond()
 	{
 		var w = NewPropChange();
 		PlayerData.Instance.gold = 120;
-		Assert.Equal("120", w.propNum.text);
-		Assert.Equal("+120", w.propChangeNum.text);
+		Assert.Equal(("120", "+120"), (w.propNum.text, w.propChangeNum.text));
 		for (int i = 0; i < 29; i++) Engine.Step();
 		Assert.Equal(1f, w.propChangeNum.alpha);
 		for (int i = 0; i < 17; i++) Engine.Step();
@@ -267,17 +266,10 @@ public class ManagersTests : IDisposable
 		w.propNum.text = "";
 		w.ChangePropOver();
 		Assert.Equal("120", w.propNum.text);
-	}
-
-	[Fact]
-	public void PropChangeLabelSignsAsWritten()
-	{
-		var w = NewPropChange();
-		PlayerData.Instance.gold = 5;
-		Assert.Equal("+5", w.propChangeNum.text);
-		PlayerData.Instance.gold = 5;
+		// no change and a loss both get a minus put in front, as written
+		PlayerData.Instance.gold = 120;
 		Assert.Equal("-0", w.propChangeNum.text);
-		PlayerData.Instance.gold = 0;
-		Assert.Equal(("0", "--5"), (w.propNum.text, w.propChangeNum.text));
+		PlayerData.Instance.gold = 115;
+		Assert.Equal(("115", "--5"), (w.propNum.text, w.propChangeNum.text));
 	}
 }

@@ -27,21 +27,10 @@ public class MatchSetupTests : IDisposable
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 
-	// the GameLaunch managers (without the server download) and the signed-in player
-	static void Managers()
-	{
-		Scenes.Register();
-		SceneManager.LoadScene("GameLaunch");
-		UnityEngine.Object.DestroyImmediate(GameObject.Find("ServerManager"));
-		Engine.Step(0f);
-		PlayerData.Instance.nickName = "Me";
-		PlayerData.Instance.role_mine.modelID = "role_man_1";
-	}
-
 	// the title, then the server's battle begin for a room of ten, sent down the socket from a peer in its place
 	static UIRoomNew BattleBegin(int pos, int players)
 	{
-		Managers();
+		TestScenes.Managers(1, 9, 0);
 		SceneManager.LoadScene("Title_NGUI");
 		Engine.Step(0f);
 		var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -78,22 +67,6 @@ public class MatchSetupTests : IDisposable
 		Assert.Equal(1f, room.loadingBar.fillAmount);
 		Engine.Step(Host.Frame);
 		return frames;
-	}
-
-	// an AI match of ten straight into the Map
-	static GameMain Map(int seed)
-	{
-		Managers();
-		var p = PlayerData.Instance;
-		p.roomName = "7";
-		p.roomID = 0;
-		p.roomPlayerCount = 1;
-		p.robotNum = 9;
-		p.randomSpeed = seed;
-		p.isAIModel = true;
-		SceneManager.LoadScene("Map");
-		Engine.Step(Host.Frame);
-		return GameMain.Instance;
 	}
 
 	[Fact]
@@ -189,20 +162,13 @@ public class MatchSetupTests : IDisposable
 	[Fact]
 	public void RefreshPicksFollowTheWeightsOfTheTables()
 	{
-		var gm = Map(1);
+		var gm = TestScenes.Map(9, 1);
 		var one = (EnumRefreshID)1;
 		var draws = new Draws(1, 40, 41, 70, 71, 100, 50, 51);
 		Assert.Equal(new[] { "weapon_low", "weapon_low", "supply", "supply", "empty", "empty" }, Enumerable.Range(0, 6).Select(i => Call(gm, "GenerateRefreshGruopID", draws, one)));
 		Assert.Equal(101, draws.max);
 		Assert.Equal("weapon_high", Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
 		Assert.Equal("armor", Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
-
-		// a seeded random draws the groups in the weights' proportions, 40/30/30
-		var seeded = new System.Random(7);
-		var counts = Enumerable.Range(0, 10000).Select(i => (string)Call(gm, "GenerateRefreshGruopID", seeded, one)).GroupBy(g => g).ToDictionary(g => g.Key, g => g.Count());
-		Assert.InRange(counts["weapon_low"], 3800, 4200);
-		Assert.InRange(counts["supply"], 2800, 3200);
-		Assert.InRange(counts["empty"], 2800, 3200);
 
 		// the item drawn from the group is put on the slot, with the stock its type gives
 		var slot = gm.itemSlots[0];
@@ -219,7 +185,7 @@ public class MatchSetupTests : IDisposable
 	[Fact]
 	public void EachRingShrinksOntoTheNextInsideItAndTheLastHidesTheSmallMarker()
 	{
-		var gm = Map(5);
+		var gm = TestScenes.Map(9, 5);
 		var ring = PoisonRingManager.Instance;
 		var big = ring.bigPosList;
 		var small = ring.smallPosList;

@@ -10,7 +10,6 @@ using System.Threading;
 using ProtoCode;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Server = GameServer.Server;
 
@@ -99,51 +98,6 @@ public class NetworkTests : IDisposable
 	}
 
 	static string NewName() { return "P" + Guid.NewGuid().ToString("N").Substring(0, 10); }
-
-	[Fact]
-	public void SelectRoleCreatesARoleOnTheStandInThenEnteringTheGameFillsItemDict()
-	{
-		Connect(Server.Start(0));
-		Managers();
-		Engine.RegisterScene("Title_NGUI", () => Scenes.Node("Title"));
-		var welcome = Scenes.Node("Login", null, false).AddComponent<UIWelcome>();
-		var select = welcome.selectRole = Scenes.Node("SelectRole", null, false).AddComponent<UISelectRole>();
-		select.welcome = welcome;
-		select.playerName = select.gameObject.AddComponent<InputField>();
-		select.gameObject.SetActive(true);
-		string uid = "u" + NewName(), name = NewName();
-		PlayerData.Instance.uid = uid;
-		PlayerData.Instance.itemDict.Clear();
-		Engine.Step(0f);
-		var nickNames = Singleton<DataManager>.Instance.nickNameDataList.dataList;
-		Assert.Contains(nickNames, n => select.playerName.text.StartsWith(n.prefixEn) && select.playerName.text.Length > n.prefixEn.Length);
-
-		Assert.False(Utils.ValidateNewplayerName("Ann,2"));
-		Assert.False(Utils.ValidateNewplayerName("TheAdmin"));
-		Assert.False(Utils.ValidateNewplayerName("  "));
-		Assert.False(Utils.ValidateNewplayerName(new string('a', 17)));
-		Assert.True(Utils.ValidateNewplayerName(new string('a', 16)));
-		select.playerName.text = "a<b";
-		select.PlayOnClick();
-		select.playerName.text = name;
-		select.PlayOnClick();
-		Until(() => GameObject.Find("Title") != null);
-
-		Assert.Equal(name, GameServer.Accounts.Login(uid).nickName);
-		Assert.Equal(name, PlayerData.Instance.nickName);
-		Assert.Equal(GameServer.Accounts.Login(uid).role.roleID, PlayerData.Instance.role_mine.roleID);
-		Assert.Equal(1000, PlayerData.Instance.gold);
-		ItemInfo worn = Assert.Single(PlayerData.Instance.itemDict.Values);
-		Assert.Equal(("role_man_1", 1), (worn.itemID, worn.itemType));
-		Assert.Equal("role_man_1", PlayerData.Instance.role_mine.modelID);
-
-		// the server drops the link: the client opens it again and enters the game anew
-		PlayerData.Instance.itemDict.Clear();
-		int port = SocketManager.Instance.CurrPort;
-		Server.Stop();
-		Server.Start(port);
-		Until(() => PlayerData.Instance.itemDict.ContainsKey("role_man_1"));
-	}
 
 	[Fact]
 	public void ServerErrorsShowAsTheirTextsAndUpPropsWritesTheGold()

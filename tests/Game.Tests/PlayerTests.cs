@@ -205,11 +205,11 @@ public class PlayerTests
 	[Fact]
 	public void ShotgunSpreadsBurstsRepeatTheSniperReachesItsAimAndTheGrenadeBlowsUpOnTheScope()
 	{
-		// count 3 spreads at 0 and plus and minus atkRangeVar (10) degrees round the stick
+		// count 3 spreads at 0 and plus and minus atkRangeVar (10) degrees round the stick, here at -26.6
 		DataManager.Instance.skillInfoList.GetData(3001).count = 3;
-		Fire(Take("shotgun", 6), new Vector2(0, 60));
+		Fire(Take("shotgun", 6), new Vector2(60, -30));
 		Host.Frames(4);
-		Assert.Equal(new[] { 80f, 90f, 100f }, Bullets().Select(b => Mathf.Round(Mathf.Atan2(b.endPos.z - b.startPos.z, b.endPos.x - b.startPos.x) * Mathf.Rad2Deg)).OrderBy(a => a));
+		Assert.Equal(new[] { -37f, -27f, -17f }, Bullets().Select(b => Mathf.Round(Mathf.Atan2(b.endPos.z - b.startPos.z, b.endPos.x - b.startPos.x) * Mathf.Rad2Deg)).OrderBy(a => a));
 		// the rifle bursts its count, 3, 0.1 s apart
 		var rifle = Take("rifle", 10);
 		var seen = new HashSet<GunBullet>();

@@ -204,14 +204,19 @@ public class TitleTests : IDisposable
 		Assert.Equal("01020304", Digits(c));
 		Engine.Step(1.1f);
 		Assert.Equal("01020303", Digits(c));
+		// at zero it stops, without a throw
 		c.setCountDownText(1);
+		int thrown = 0;
+		Application.LogCallback hook = (text, stack, type) => thrown += type == LogType.Exception ? 1 : 0;
+		Application.logMessageReceived += hook;
 		Engine.Step(1.1f);
 		Engine.Step(1.1f);
-		Assert.Equal("00000000", Digits(c));
+		Application.logMessageReceived -= hook;
+		Assert.Equal(("00000000", 0), (Digits(c), thrown));
 	}
 
 	[Fact]
-	public void TimerTicksOnUnscaledSecondsAMinuteOnlyPastSixtyAndIdleEveryTen()
+	public void TimerTicksOnUnscaledSecondsAMinuteOnlyPastSixtyAndIdleTenAfterATouch()
 	{
 		var timer = new GameObject("Timer").AddComponent<TimerManager>();
 		int seconds = 0, minutes = 0, idle = 0;
@@ -224,5 +229,13 @@ public class TitleTests : IDisposable
 		Assert.Equal((60, 0, 6), (seconds, minutes, idle));
 		Engine.Step(1f);
 		Assert.Equal((61, 1, 6), (seconds, minutes, idle));
+		// a touch starts the ten seconds again
+		Input.SetTouch(new Touch());
+		Engine.Step(1f);
+		Input.ClearTouches();
+		for (int i = 0; i < 9; i++) Engine.Step(1f);
+		Assert.Equal(6, idle);
+		Engine.Step(1f);
+		Assert.Equal(7, idle);
 	}
 }

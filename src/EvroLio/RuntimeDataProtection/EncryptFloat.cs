@@ -10,25 +10,6 @@ namespace EvroLio.RuntimeDataProtection {
 		public static implicit operator float(EncryptFloat e) { return e.value; }
 		public static implicit operator EncryptFloat(float v) { return new EncryptFloat(v); }
 
-		public static EncryptFloat operator +(EncryptFloat a, EncryptFloat b) { return a.value + b.value; }
-		public static EncryptFloat operator -(EncryptFloat a, EncryptFloat b) { return a.value - b.value; }
-		public static EncryptFloat operator *(EncryptFloat a, EncryptFloat b) { return a.value * b.value; }
-		public static EncryptFloat operator /(EncryptFloat a, EncryptFloat b) { return a.value / b.value; }
-		public static EncryptFloat operator ++(EncryptFloat a) { return a.value + 1; }
-		public static EncryptFloat operator --(EncryptFloat a) { return a.value - 1; }
-
-		public static bool operator ==(EncryptFloat a, EncryptFloat b) { return a.value == b.value; }
-		public static bool operator !=(EncryptFloat a, EncryptFloat b) { return a.value != b.value; }
-		public static bool operator <(EncryptFloat a, EncryptFloat b) { return a.value < b.value; }
-		public static bool operator >(EncryptFloat a, EncryptFloat b) { return a.value > b.value; }
-		public static bool operator <=(EncryptFloat a, EncryptFloat b) { return a.value <= b.value; }
-		public static bool operator >=(EncryptFloat a, EncryptFloat b) { return a.value >= b.value; }
-
-		public override bool Equals(object obj) {
-			return (obj is EncryptFloat && ((EncryptFloat)obj).value == value) || (obj is float && (float)obj == value);
-		}
-
-		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
 	}
 }

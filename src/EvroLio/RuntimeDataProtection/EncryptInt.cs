@@ -12,28 +12,11 @@ namespace EvroLio.RuntimeDataProtection {
 		public static implicit operator int(EncryptInt e) { return e.value; }
 		public static implicit operator EncryptInt(int v) { return new EncryptInt(v); }
 
-		public static EncryptInt operator +(EncryptInt a, EncryptInt b) { return a.value + b.value; }
-		public static EncryptInt operator -(EncryptInt a, EncryptInt b) { return a.value - b.value; }
-		public static EncryptInt operator *(EncryptInt a, EncryptInt b) { return a.value * b.value; }
-		public static EncryptInt operator /(EncryptInt a, EncryptInt b) { return a.value / b.value; }
-		public static EncryptInt operator %(EncryptInt a, EncryptInt b) { return a.value % b.value; }
-		public static EncryptInt operator ++(EncryptInt a) { return a.value + 1; }
-		public static EncryptInt operator --(EncryptInt a) { return a.value - 1; }
-
-		public static bool operator ==(EncryptInt a, EncryptInt b) { return a.value == b.value; }
-		public static bool operator !=(EncryptInt a, EncryptInt b) { return a.value != b.value; }
 		public static bool operator <(EncryptInt a, EncryptInt b) { return a.value < b.value; }
 		public static bool operator >(EncryptInt a, EncryptInt b) { return a.value > b.value; }
-		public static bool operator <=(EncryptInt a, EncryptInt b) { return a.value <= b.value; }
-		public static bool operator >=(EncryptInt a, EncryptInt b) { return a.value >= b.value; }
 		public static bool operator <(EncryptInt a, object b) { return a.value < Convert.ToDouble(b); }
 		public static bool operator >(EncryptInt a, object b) { return a.value > Convert.ToDouble(b); }
 
-		public override bool Equals(object obj) {
-			return (obj is EncryptInt && ((EncryptInt)obj).value == value) || (obj is int && (int)obj == value);
-		}
-
-		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
 	}
 }

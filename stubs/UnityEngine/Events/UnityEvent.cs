@@ -9,8 +9,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent {
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() {
 			foreach (UnityAction a in calls.ToArray()) a();
 		}

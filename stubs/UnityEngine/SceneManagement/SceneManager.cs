@@ -2,7 +2,6 @@
 namespace UnityEngine.SceneManagement {
 	public static class SceneManager {
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-		public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Engine.sceneOrder[sceneBuildIndex]); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) {
 			var op = new AsyncOperation { scene = sceneName };
 			if (Engine.scenes.ContainsKey(sceneName)) Engine.loads.Add(op);

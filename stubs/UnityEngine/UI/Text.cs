@@ -9,11 +9,6 @@ namespace UnityEngine.UI {
 			set { m_Text = value ?? ""; SetVerticesDirty(); }
 		}
 
-		public int fontSize {
-			get { return m_FontSize; }
-			set { m_FontSize = value; SetVerticesDirty(); }
-		}
-
 		protected override void OnPopulateMesh(VertexHelper vh) {
 			float w = m_FontSize * 0.5f, h = m_FontSize, x = 0f, y = 0f;
 			UIVertex v = new UIVertex();

@@ -6,8 +6,6 @@ namespace UnityEngine.UI {
 		readonly List<UIVertex> verts = new List<UIVertex>();
 		readonly List<int> indices = new List<int>();
 		public int currentVertCount { get { return verts.Count; } }
-		public int currentIndexCount { get { return indices.Count; } }
-		public void Clear() { verts.Clear(); indices.Clear(); }
 		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
 		public void SetUIVertex(UIVertex vertex, int i) { verts[i] = vertex; }
 		public void AddVert(UIVertex v) { verts.Add(v); }
