@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (engine host): file:// and http:// downloads on a background task.
+// Stand-in for UnityEngine.WWW (engine host): file:// and http:// downloads from this machine on a background task.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -16,6 +16,8 @@ namespace UnityEngine {
 			task = Task.Run(async () => {
 				try {
 					if (url.StartsWith("http://") || url.StartsWith("https://")) {
+						// this machine is the only network the stand-in has
+						if (!new Uri(url).IsLoopback) throw new Exception("host not on this machine: " + new Uri(url).Host);
 						using (var r = await http.GetAsync(url)) {
 							if (!r.IsSuccessStatusCode) throw new Exception((int)r.StatusCode + " " + r.ReasonPhrase);
 							data = await r.Content.ReadAsByteArrayAsync();
