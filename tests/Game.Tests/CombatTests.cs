@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,11 +19,6 @@ public class CombatTests : IDisposable
 		Application.logMessageReceived -= Log;
 		PhotonNetwork.LeaveRoom();
 		Assert.Empty(errors);
-	}
-
-	static object Call(object target, string method, params object[] args)
-	{
-		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 
 	// a bullet of the sender's skill on the target, and the frame it hits in
@@ -213,14 +207,14 @@ public class CombatTests : IDisposable
 		c.transform.position = new Vector3(0, 0, -10);
 		b.GrassID = 2;
 		var args = new object[] { 30f, 0f };
-		Assert.Equal((c, 10f), (Call(a, "SearchRoleTargetRole", args), (float)args[1]));
+		Assert.Equal((c, 10f), (TestScenes.Call(a, "SearchRoleTargetRole", args), (float)args[1]));
 		a.GrassID = 2;
-		Assert.Equal((b, 5f), (Call(a, "SearchRoleTargetRole", args), (float)args[1]));
+		Assert.Equal((b, 5f), (TestScenes.Call(a, "SearchRoleTargetRole", args), (float)args[1]));
 
 		// the wall stops a shot across it, not one past its end
 		a.transform.position = new Vector3(200, 15, 235);
-		Assert.False((bool)Call(a, "IsCanShoot", 16f, new Vector3(200, 15, 245)));
-		Assert.True((bool)Call(a, "IsCanShoot", 16f, new Vector3(215, 15, 245)));
+		Assert.False((bool)TestScenes.Call(a, "IsCanShoot", 16f, new Vector3(200, 15, 245)));
+		Assert.True((bool)TestScenes.Call(a, "IsCanShoot", 16f, new Vector3(215, 15, 245)));
 
 		// 10 beyond the safe ring, a robot walks in and turns idle once it stops moving
 		Vector3 safe = ring.sPosSpr.transform.position;

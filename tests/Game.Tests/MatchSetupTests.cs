@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using ProtoCode;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,11 +20,6 @@ public class MatchSetupTests : IDisposable
 	}
 
 	static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
-	static object Call(object target, string method, params object[] args)
-	{
-		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-	}
 
 	// the title, then the server's battle begin for a room of ten, sent down the socket from a peer in its place
 	static UIRoomNew BattleBegin(int pos, int players)
@@ -165,16 +159,16 @@ public class MatchSetupTests : IDisposable
 		var gm = TestScenes.Map(9, 1);
 		var one = (EnumRefreshID)1;
 		var draws = new Draws(1, 40, 41, 70, 71, 100, 50, 51);
-		Assert.Equal(new[] { "weapon_low", "weapon_low", "supply", "supply", "empty", "empty" }, Enumerable.Range(0, 6).Select(i => Call(gm, "GenerateRefreshGruopID", draws, one)));
+		Assert.Equal(new[] { "weapon_low", "weapon_low", "supply", "supply", "empty", "empty" }, Enumerable.Range(0, 6).Select(i => TestScenes.Call(gm, "GenerateRefreshGruopID", draws, one)));
 		Assert.Equal(101, draws.max);
-		Assert.Equal("weapon_high", Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
-		Assert.Equal("armor", Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
+		Assert.Equal("weapon_high", TestScenes.Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
+		Assert.Equal("armor", TestScenes.Call(gm, "GenerateRefreshGruopID", draws, (EnumRefreshID)3));
 
 		// the item drawn from the group is put on the slot, with the stock its type gives
 		var slot = gm.itemSlots[0];
-		Call(gm, "GenerateRefrehItem", slot, new Draws(61), 90, "armor");
-		Call(gm, "GenerateRefrehItem", slot, new Draws(50), 91, "weapon_low");
-		Call(gm, "GenerateRefrehItem", slot, new Draws(51), 92, "weapon_low");
+		TestScenes.Call(gm, "GenerateRefrehItem", slot, new Draws(61), 90, "armor");
+		TestScenes.Call(gm, "GenerateRefrehItem", slot, new Draws(50), 91, "weapon_low");
+		TestScenes.Call(gm, "GenerateRefrehItem", slot, new Draws(51), 92, "weapon_low");
 		Assert.Equal(("armor_2", 100), (gm.mapCellDict[90].itemData.id, gm.mapCellDict[90].num));
 		Assert.Equal(("handgun", 12), (gm.mapCellDict[91].itemData.id, gm.mapCellDict[91].num));
 		Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), gm.mapCellDict[91].transform.localScale);
@@ -214,7 +208,7 @@ public class MatchSetupTests : IDisposable
 			big.Clear();
 			small.Clear();
 			PlayerData.Instance.randomSpeed = seed;
-			Call(gm, "InitPoisonRingData");
+			TestScenes.Call(gm, "InitPoisonRingData");
 			Assert.Equal(new Vector3(200, 15, 200), big[0]);
 			for (int i = 0; i < big.Count; i++)
 			{

@@ -1,4 +1,5 @@
 // Shared test helper: the GameLaunch managers (without the server download) and the player of a room, and an AI match straight into the Map.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -28,5 +29,11 @@ static class TestScenes
 		p.roomPlayerCount = players;
 		p.robotNum = robots;
 		p.randomSpeed = seed;
+	}
+
+	// a private method of the first commit's code, run as its own caller would
+	public static object Call(object target, string method, params object[] args)
+	{
+		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 }
