@@ -58,7 +58,15 @@ public class DebugManager : Singleton<DebugManager>
 
 		public IEnumerator SendLogFileToServer()
 		{
-			yield break;
+			if(string.IsNullOrEmpty(ServerManager.s_logServerUrl))
+				yield break;
+			WWW www = new WWW(ServerManager.s_logServerUrl, m_memStream.ToArray());
+			yield return www;
+			// a warning, so that a failed send does not count towards the next one
+			if(!string.IsNullOrEmpty(www.error))
+				Debug.LogWarning("[DebugManager] Sending the log failed: " + www.error);
+			else
+				Init();
 		}
 
 

@@ -1,4 +1,4 @@
-// Stand-in for the studio's web server: HTTP on 127.0.0.1 serving the server-post files of a folder and the account login.
+// Stand-in for the studio's web server: HTTP on 127.0.0.1 serving the server-post files of a folder and the account login, and taking the client's error log.
 using System;
 using System.IO;
 using System.Net;
@@ -23,19 +23,27 @@ namespace GameServer {
 			return ((IPEndPoint)l.LocalEndpoint).Port;
 		}
 
-		// One GET per link: /login?uid=U answers the account and its role, any other path a file of the folder.
+		// One request per link: POST /log prints the posted log, GET /login?uid=U answers the account and its role, any other path a file of the folder.
 		static void Serve(TcpClient c, string folder) {
 			using (c) {
 				try {
 					NetworkStream s = c.GetStream();
-					StreamReader r = new StreamReader(s, Encoding.ASCII);
+					// Latin1 reads each byte as one char, so the body's bytes come back whole
+					StreamReader r = new StreamReader(s, Encoding.Latin1);
 					string[] request = (r.ReadLine() ?? "").Split(' ');
-					while (!string.IsNullOrEmpty(r.ReadLine())) {
+					int length = 0;
+					for (string h; !string.IsNullOrEmpty(h = r.ReadLine()); ) {
+						if (h.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(h.Substring(15));
 					}
 					Uri uri = new Uri("http://127.0.0.1" + (request.Length > 1 && request[1].StartsWith("/") ? request[1] : "/"));
 					string file = Path.GetFullPath(Path.Combine(folder, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/')));
 					string body = null;
-					if (uri.AbsolutePath == "/login") {
+					if (request[0] == "POST" && uri.AbsolutePath == "/log") {
+						char[] posted = new char[length];
+						r.ReadBlock(posted, 0, length);
+						Console.WriteLine("[GameServer] client log\n" + Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(posted)).TrimStart('\uFEFF'));
+						body = "";
+					} else if (uri.AbsolutePath == "/login") {
 						body = Login(System.Web.HttpUtility.ParseQueryString(uri.Query)["uid"]);
 					} else if (file.StartsWith(folder + Path.DirectorySeparatorChar) && File.Exists(file)) {
 						body = File.ReadAllText(file);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (engine host): file:// and http:// downloads from this machine on a background task.
+// Stand-in for UnityEngine.WWW (engine host): file:// and http:// downloads, and http:// posts, from this machine on a background task.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -12,13 +12,15 @@ namespace UnityEngine {
 		byte[] data;
 		string err;
 
-		public WWW(string url) {
+		public WWW(string url) : this(url, null) { }
+
+		public WWW(string url, byte[] postData) {
 			task = Task.Run(async () => {
 				try {
 					if (url.StartsWith("http://") || url.StartsWith("https://")) {
 						// this machine is the only network the stand-in has
 						if (!new Uri(url).IsLoopback) throw new Exception("host not on this machine: " + new Uri(url).Host);
-						using (var r = await http.GetAsync(url)) {
+						using (var r = await (postData == null ? http.GetAsync(url) : http.PostAsync(url, new ByteArrayContent(postData)))) {
 							if (!r.IsSuccessStatusCode) throw new Exception((int)r.StatusCode + " " + r.ReasonPhrase);
 							data = await r.Content.ReadAsByteArrayAsync();
 						}

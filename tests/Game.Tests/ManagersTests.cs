@@ -131,22 +131,40 @@ public class ManagersTests : IDisposable
 	}
 
 	[Fact]
-	public void DebugManagerSendsAfterFiveErrorsOrPast10KBResettingOnlyTheErrorCount()
+	public void DebugManagerPostsItsLogAfterFiveErrorsOrPast10KBAndKeepsItWhenThePostFails()
 	{
 		var dm = NewDebugManager();
-		for (int i = 0; i < 4; i++) Throw("error " + i);
-		Assert.Equal(4, Hid<int>(dm, "_errorCount"));
-		long size = LogSize();
-		Throw("error 4");
-		Assert.Equal(0, Hid<int>(dm, "_errorCount"));
-		Assert.True(LogSize() > size);
-		Throw("small");
-		Assert.Equal(1, Hid<int>(dm, "_errorCount"));
-		Throw(new string('x', 10 * 1024));
-		Assert.Equal(0, Hid<int>(dm, "_errorCount"));
-		Throw("after");
-		Assert.Equal(0, Hid<int>(dm, "_errorCount"));
-		Assert.Contains("after", LogText());
+		TextWriter console = Console.Out;
+		var seen = new StringWriter();
+		Console.SetOut(TextWriter.Synchronized(seen));
+		string url = "http://127.0.0.1:" + GameServer.WebServer.Start(0) + "/log";
+		try
+		{
+			ServerManager.s_logServerUrl = url;
+			for (int i = 0; i < 4; i++) Throw("error " + i);
+			Assert.Equal(4, Hid<int>(dm, "_errorCount"));
+			Throw("error 4");
+			Assert.Equal(0, Hid<int>(dm, "_errorCount"));
+			for (int i = 0; i < 100 && LogText().Contains("error 4"); i++) Engine.Step();
+			string posted = seen.ToString();
+			Assert.Contains("[GameServer] client log\nInvalidOperationException: error 0\nStackTrace(Exception):", posted);
+			Assert.Contains("error 4", posted);
+			Assert.DoesNotContain("error", LogText());
+			// a failed post is a warning, and the buffer stays for the next send
+			ServerManager.s_logServerUrl = url + "/missing";
+			for (int i = 0; i < 5; i++) Throw("small");
+			for (int i = 0; i < 10; i++) Engine.Step();
+			Assert.Equal(0, Hid<int>(dm, "_errorCount"));
+			Assert.Contains("small", LogText());
+			Throw("one");
+			Throw(new string('x', 10 * 1024));
+			Assert.Equal(0, Hid<int>(dm, "_errorCount"));
+		}
+		finally
+		{
+			Console.SetOut(console);
+			ServerManager.s_logServerUrl = null;
+		}
 	}
 
 	[Fact]
