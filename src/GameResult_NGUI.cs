@@ -14,7 +14,7 @@ public class GameResult_NGUI : MonoBehaviour {
 	}
 
 	public void InitGameResult(bool isWin, int rank, int killNum, int maxPlayerNum, string killName) {
-		titleLabel.text = isWin ? "WINNER" : "GAME OVER";
+		titleLabel.text = Localization.Get(isWin ? "IDS_DES_WINNER" : "IDS_DES_GAME_OVER");
 		rankLabel.text = "#" + rank + "/" + maxPlayerNum;
 		killLabel.text = killNum.ToString();
 		killerLabel.text = killName;

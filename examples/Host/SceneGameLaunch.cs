@@ -31,6 +31,7 @@ public static partial class Scenes
 			sound.bgAudioSource = Node("BGM", sound.gameObject).AddComponent<AudioSource>();
 			sound.sfxAudioSource = Node("SFX", sound.gameObject).AddComponent<AudioSource>();
 			sound.sfxAudioPlayerRunSource = Node("Run", sound.gameObject).AddComponent<AudioSource>();
+			sound.bgAudioSource.loop = sound.sfxAudioPlayerRunSource.loop = true; // music and the run step loop until stopped
 			var box = Node("UIMessageBox", launcher).AddComponent<UIMessageBox>();
 			box.loading = Node("Loading", box.gameObject, false);
 			box.prompt = Node("Prompt", box.gameObject, false);

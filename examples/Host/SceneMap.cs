@@ -1,4 +1,4 @@
-// Host builder of the Map scene: GameMain with its UI, birth and item slots for a room of ten, hiding places, the poison ring, skills and the main camera.
+// Host builder of the Map scene: its music, GameMain with its UI, birth and item slots for a room of ten, hiding places, the poison ring, skills and the main camera.
 using UnityEngine;
 
 public static partial class Scenes
@@ -24,6 +24,7 @@ public static partial class Scenes
 		RegisterMatchPrefabs();
 		Engine.RegisterScene("Map", () =>
 		{
+			Music("bgm_battle");
 			var cam = Node("MainCamera", null, false);
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();

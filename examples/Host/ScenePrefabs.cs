@@ -1,4 +1,4 @@
-// Host prefabs of a match: role skins and robots, goods, skill buttons, bullets, the models the item data names, and the clips' animation events.
+// Host prefabs of a match: role skins and robots, goods, skill buttons, bullets, the models the item data names, blank sound clips, and the clips' animation events.
 using System;
 using System.Collections.Generic;
 using EvroLio.Utils;
@@ -15,6 +15,19 @@ public static partial class Scenes
 		Engine.RegisterPrefab(path, go);
 		go.SetActive(true);
 		return go;
+	}
+
+	// a blank clip (silent, one second) at path, as missing art is
+	static void Sound(string path)
+	{
+		Engine.RegisterAsset(path, AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), 44100, 1, 44100, false));
+	}
+
+	// a scene's music: a SoundTrigger with its name, as the inspector sets it, and the blank clip it plays
+	static void Music(string name)
+	{
+		Node("Music").AddComponent<SoundTrigger>().audioName = name;
+		if (Resources.Load<AudioClip>("Audio/" + name) == null) Sound("Audio/" + name);
 	}
 
 	static void GunBulletParts(GameObject go)
@@ -89,10 +102,15 @@ public static partial class Scenes
 			Area(go, Vector3.zero, Vector3.one * 0.05f, true);
 		});
 		Prefab("Prefabs/Bullet/ParabolaBullet", go => go.AddComponent<ParabolaBullet>());
+		foreach (string s in new[] { "getGun", "getItem", "player_run", "player_run_river", "eat_hp_potion" }) Sound("Audio/sfx/" + s);
 
 		var skills = (SkillInfoList)DataFromJsonImporter.Import(typeof(SkillInfoList), Engine.AssetsRoot);
 		foreach (var s in skills.dataList)
+		{
 			if (!string.IsNullOrEmpty(s.effect_bullet)) Prefab(s.effect_bullet, GunBulletParts);
+			foreach (string sfx in new[] { s.bulletSfx, s.bulletHitSfx })
+				if (!string.IsNullOrEmpty(sfx)) Sound(sfx);
+		}
 		var items = (ItemDataList)DataFromJsonImporter.Import(typeof(ItemDataList), Engine.AssetsRoot);
 		foreach (var d in items.dataList)
 		{

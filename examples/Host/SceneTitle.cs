@@ -1,4 +1,4 @@
-// Host builder of the Title_NGUI scene: title, lobby, room, store and rank screens (blank art), buttons wired as in the inspector, and the preview, rank cell and room item prefabs.
+// Host builder of the Title_NGUI scene: title, lobby, room, store and rank screens (blank art), the music, buttons wired as in the inspector, and the preview, rank cell and room item prefabs.
 using System.Collections.Generic;
 using EnhancedUI.EnhancedScroller;
 using UnityEngine;
@@ -121,8 +121,9 @@ public static partial class Scenes
 		ranks.todayDefeatButton = B("TodayDefeat", rankRoot, () => ranks.OnClickIndexButton(2));
 		ranks.weekwinButton = B("WeekWin", rankRoot, () => ranks.OnClickIndexButton(3));
 		ranks.weekDefeatButton = B("WeekDefeat", rankRoot, () => ranks.OnClickIndexButton(4));
-		B("Back", rankRoot, ranks.OnClickBack);
-		B("Close", rankRoot, close.ClickCloseButton);
+		// Back and Close each call both: UIRank shows the title bar again, UIManager the title it hid
+		B("Back", rankRoot, ranks.OnClickBack).GetComponent<Button>().onClick.AddListener(close.ClickCloseButton);
+		B("Close", rankRoot, close.ClickCloseButton).GetComponent<Button>().onClick.AddListener(ranks.OnClickBack);
 		ranks.wintext = Node("WinText", rankRoot);
 		ranks.defeat = Node("DefeatText", rankRoot, false);
 		ranks.yestodaytext = Node("YesterdayText", rankRoot);
@@ -182,6 +183,7 @@ public static partial class Scenes
 			});
 		ranks.rankCellPrefab = Resources.Load<RankCell>("Prefabs/RankCell");
 
+		Music("bgm_title");
 		canvas.SetActive(true);
 		root.SetActive(true);
 	}

@@ -83,7 +83,7 @@ public class CombatTests : IDisposable
 		string killer = gm.gameResult.killerLabel.text;
 		Assert.Contains(killer, PlayerData.Instance.aiNameList);
 		var r = gm.gameResult;
-		Assert.Equal(("GAME OVER", "#" + (alive + 1) + "/10", "0", alive + Localization.Get("IDS_DES_ALIVE")), (r.titleLabel.text, r.rankLabel.text, r.killLabel.text, gm.aliveNumLabel.text));
+		Assert.Equal((Localization.Get("IDS_DES_GAME_OVER"), "#" + (alive + 1) + "/10", "0", alive + Localization.Get("IDS_DES_ALIVE")), (r.titleLabel.text, r.rankLabel.text, r.killLabel.text, gm.aliveNumLabel.text));
 		for (int end = f + 300; f < end;) Frame();
 		Assert.Equal(10 - gm.aiActorDict.Count, feed.Count);
 		Assert.Contains(feed, l => l.StartsWith(killer + " killed Me with "));
@@ -142,7 +142,7 @@ public class CombatTests : IDisposable
 		Shoot(b, me, 3003);
 		Assert.Empty(gm.aiActorDict);
 		var r = gm.gameResult;
-		Assert.Equal(("WINNER", "#1/3", "2", false), (r.titleLabel.text, r.rankLabel.text, r.killLabel.text, r.killerLabel.gameObject.activeSelf));
+		Assert.Equal((Localization.Get("IDS_DES_WINNER"), "#1/3", "2", false), (r.titleLabel.text, r.rankLabel.text, r.killLabel.text, r.killerLabel.gameObject.activeSelf));
 		Assert.Empty(Feed(gm));
 		Host.Frames(61);
 		string line = Localization.Get("IDS_DES_KILL_REMINDER"), awm = Localization.Get("IDS_NAME_AWM");
@@ -183,7 +183,7 @@ public class CombatTests : IDisposable
 		for (int i = 0; i < 4; i++) Engine.Step(0.4f);
 		Assert.True(me == null);
 		var r = gm.gameResult;
-		Assert.Equal(("GAME OVER", "#2/2", Localization.Get("IDS_NAME_POISON")), (r.titleLabel.text, r.rankLabel.text, r.killerLabel.text));
+		Assert.Equal((Localization.Get("IDS_DES_GAME_OVER"), "#2/2", Localization.Get("IDS_NAME_POISON")), (r.titleLabel.text, r.rankLabel.text, r.killerLabel.text));
 		Host.Frames(31);
 		Assert.Equal(string.Format(Localization.Get("IDS_DES_DIE_WAY"), "Me"), Feed(gm).Single());
 	}
