@@ -1,7 +1,10 @@
 // The start: does the engine's part (scene builders, prefabs, frames) and reads typed commands, one a line.
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,6 +12,8 @@ using UnityEngine.UI;
 public class Host
 {
 	public const float Frame = 1 / 30f;
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+	static TimeSpan next;
 	readonly TextWriter output;
 
 	public Host(TextWriter output) { this.output = output; }
@@ -16,9 +21,32 @@ public class Host
 	public static void Main(string[] args)
 	{
 		var host = new Host(Console.Out);
+		// PlayerPrefs outlive a run, as on a device: the account uid, the intro's flag, the store's ad cooldown
+		PlayerPrefs.Open(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "battle-royale-host", "PlayerPrefs.json"));
 		host.Start(args.Length > 0 ? args[0] : "Splash");
+		// as in an engine, the frames go on in real time while the host waits for a command
+		var commands = new BlockingCollection<string>();
+		new Thread(() =>
+		{
+			string read;
+			while ((read = Console.ReadLine()) != null) commands.Add(read);
+			commands.CompleteAdding();
+		}) { IsBackground = true }.Start();
 		string line;
-		while ((line = Console.ReadLine()) != null && host.Run(line)) { }
+		while (!commands.IsCompleted)
+			if (commands.TryTake(out line, Due)) { if (!host.Run(line)) break; }
+			else Tick();
+	}
+
+	// how long until the next frame is due in real time
+	static TimeSpan Due { get { TimeSpan due = next - clock.Elapsed; return due > TimeSpan.Zero ? due : TimeSpan.Zero; } }
+
+	// steps one frame when it is due, 30 a second of real time
+	static void Tick()
+	{
+		Thread.Sleep(Due);
+		next = clock.Elapsed + TimeSpan.FromSeconds(Frame);
+		Engine.Step(Frame);
 	}
 
 	public void Start(string scene)
@@ -44,7 +72,7 @@ public class Host
 		{
 			case "quit": return false;
 			case "frames": Frames(int.Parse(arg)); break;
-			case "wait": Frames((int)Math.Ceiling(Number(arg) / Frame)); break;
+			case "wait": for (TimeSpan end = clock.Elapsed + TimeSpan.FromSeconds(Number(arg)); clock.Elapsed < end; ) Tick(); break;
 			case "click": Click(Find(arg)); break;
 			case "type": Find(arg).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
 			case "stick":
