@@ -22,6 +22,7 @@ public static partial class Scenes
 	static void RegisterMap()
 	{
 		RegisterMatchPrefabs();
+		Sound("Audio/bgm_battle");
 		Engine.RegisterScene("Map", () =>
 		{
 			Music("bgm_battle");

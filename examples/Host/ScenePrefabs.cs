@@ -23,11 +23,10 @@ public static partial class Scenes
 		Engine.RegisterAsset(path, AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), 44100, 1, 44100, false));
 	}
 
-	// a scene's music: a SoundTrigger with its name, as the inspector sets it, and the blank clip it plays
+	// a scene's music: a SoundTrigger with the name of its clip, as the inspector sets it
 	static void Music(string name)
 	{
 		Node("Music").AddComponent<SoundTrigger>().audioName = name;
-		if (Resources.Load<AudioClip>("Audio/" + name) == null) Sound("Audio/" + name);
 	}
 
 	static void GunBulletParts(GameObject go)

@@ -9,6 +9,7 @@ public static partial class Scenes
 {
 	static void RegisterTitle()
 	{
+		Sound("Audio/bgm_title");
 		Engine.RegisterScene("Title_NGUI", BuildTitle);
 	}
 
