@@ -247,7 +247,7 @@ public class AIActor : Role
                     {
                         EncryptInt zero = (EncryptInt)0;
                         roleInfo.RefeshHp((((int)roleData.propDict[RolePropKey.Hp] >= (int)zero) ? roleData.propDict[RolePropKey.Hp] : zero));
-                        GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, (int)(((int)roleData.propDict[RolePropKey.Hp] < (int)zero) ? zero : roleData.propDict[RolePropKey.Hp]));
+                        GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue);
                     }
                 }
             }
@@ -313,8 +313,6 @@ public class AIActor : Role
                         if (weaponDataDict.ContainsKey(currentUseWeaponID) && weaponDataDict[currentUseWeaponID].IsCanShoot())
                         {
                             ReadyOpenFireLoc(-(base.transform.position - targetRole.transform.position).normalized, weaponDataDict[currentUseWeaponID].sillInfo);
-                            // Unlike the Idle-branch shot, this one is also announced to the local
-                            // player's actor.
                             GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(base.transform.position - targetRole.transform.position).normalized, currentUseWeaponID);
                         }
                     }
@@ -384,6 +382,7 @@ public class AIActor : Role
                         if (weaponDataDict.ContainsKey(currentUseWeaponID) && weaponDataDict[currentUseWeaponID].IsCanShoot())
                         {
                             ReadyOpenFireLoc(-(base.transform.position - role.transform.position).normalized, weaponDataDict[currentUseWeaponID].sillInfo);
+                            GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(base.transform.position - role.transform.position).normalized, currentUseWeaponID);
                         }
                     }
                     else
@@ -501,8 +500,8 @@ public class AIActor : Role
             text = text3 + "[ffff00](" + Singleton<DataManager>.Instance.itemDataList.itemDict[text2].name + ")[-]\n";
             text3 = text;
             text = text3 + "耐久度:[ff0000]" + roleData.Durability + "[-]---> ";
-            float num5 = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[text2].var2);
-            if ((float)(int)roleData.Durability - (float)num * (1f - num5) < 0f)
+            float num5 = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[text2].var2, System.Globalization.CultureInfo.InvariantCulture);
+            if ((float)(int)roleData.Durability - (float)num * num5 < 0f)
             {
                 // Once the armor runs out, damage beyond what durability could absorb goes to HP
                 // in full.

@@ -20,6 +20,8 @@ public class Actor : MonoBehaviour {
     private Shader originShader;
     public GameObject body;
     public Dictionary<string, GameObject> weaponDict = new Dictionary<string, GameObject>();
+    // The pending hide of each item, stopped when the item is shown again.
+    private Dictionary<string, Coroutine> hideWeaponRoutines = new Dictionary<string, Coroutine>();
 
 
     private void Awake() {
@@ -172,7 +174,10 @@ public class Actor : MonoBehaviour {
             // "awm" and "grenade" stay visible until they are hidden explicitly. Every other item
             // hides itself after 1 second.
             if (itemId != "awm" && itemId != "grenade") {
-                StartCoroutine(DelayHideWeaponModel(itemId));
+                if (this.hideWeaponRoutines.ContainsKey(itemId) && this.hideWeaponRoutines[itemId] != null) {
+                    StopCoroutine(this.hideWeaponRoutines[itemId]);
+                }
+                this.hideWeaponRoutines[itemId] = StartCoroutine(DelayHideWeaponModel(itemId));
             }
         }
     }
@@ -252,11 +257,9 @@ public class Actor : MonoBehaviour {
     // 删除拳头
     private IEnumerator ClearFist() {
         yield return new WaitForSeconds(0.55f);
-        // Find only returns the first match, so the loop removes one per pass. Destroy is
-        // deferred, so a pass can find the same one again.
         for (int i = 0; i < r_hand.transform.childCount; i++) {
-            if (r_hand.transform.Find("Fist(Clone)") != null) {
-                UnityEngine.Object.Destroy(r_hand.transform.Find("Fist(Clone)").gameObject);
+            if (r_hand.transform.GetChild(i).name == "Fist(Clone)") {
+                UnityEngine.Object.Destroy(r_hand.transform.GetChild(i).gameObject);
             }
         }
     }

@@ -130,7 +130,7 @@ public class GameLogicManager : Singleton<GameLogicManager>
 	{ 
 		ProtoCode.S2CUpProps response = SocketManager.ProtoBuf_Deserialize<ProtoCode.S2CUpProps>(_msgData);
 
-        Debug.LogError("response.prop.Count:" + response.prop.Count);
+        Debug.Log("response.prop.Count:" + response.prop.Count);
         for (int i = 0; i < response.prop.Count; i++)
         {
 			int id = response.prop[i].index;

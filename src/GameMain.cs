@@ -1020,7 +1020,7 @@ public class GameMain : Photon.MonoBehaviour
 			ping = PhotonNetwork.GetPing ();
 			if (ping < 100) {
 				pingIcon.spriteName = "icon_ping_green";
-			} else if (ping > 100 && ping < 150) {
+			} else if (ping >= 100 && ping < 150) {
 				pingColor = new Color (255.0f / 255.0f, 120.0f / 255.0f, 0f / 255.0f);
 				pingIcon.spriteName = "icon_ping_yellow";
 			} else {
@@ -1091,7 +1091,7 @@ public class GameMain : Photon.MonoBehaviour
 
 	public void HideKillInfo ()
 	{
-		Destroy (killInfoLabelQuene.Dequeue ());
+		Destroy (killInfoLabelQuene.Dequeue ().gameObject);
 	}
 
 	public void SetWeaponIcon (MapCell mapCell)

@@ -83,6 +83,15 @@ public class Grass : MonoBehaviour {
                         Debug.LogError("playerRole is null");
                     }
                 }
+                foreach (var item in GameMain.Instance.aiActorDict.Values)
+                {
+                    if (item != null && item.GrassID == role.GrassID)
+                    {
+                        item.actor.SetShader(EnumDisplayType.Translucent);
+                        item.roleInfo.gameObject.SetActive(item.isShowRoleInfo);
+                        item.shadow.SetActive(true);
+                    }
+                }
 
             }
         }

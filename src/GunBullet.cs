@@ -26,6 +26,8 @@ public class GunBullet : Bullet {
 	}
 	public void	InitBullet(Vector3 sPos,Vector3 ePos)
 	{
+		// The tween moves this bullet, so LateUpdate's own flight is switched off.
+		enabled = false;
 		HOTween.Init();
 		TweenParms tp = new TweenParms();
 		tp.Prop("position", ePos); //目标位置

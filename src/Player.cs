@@ -123,14 +123,17 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// A Joystick or Enemy aim direction applies to one shot only, then reverts to Forward. A zero
-    /// joystick axis gives LookRotation a zero vector.
+    /// joystick axis keeps the forward direction.
     /// </summary>
     public void SetAttackEvent(Joystick joystick)
     {
         Vector3 vec = base.transform.forward;
         if (assistDir == EnumAttackDir.Joystick)
         {
-            vec = new Vector3(joystick.joystickAxis.x, 0f, joystick.joystickAxis.y);
+            if (joystick.joystickAxis != Vector2.zero)
+            {
+                vec = new Vector3(joystick.joystickAxis.x, 0f, joystick.joystickAxis.y);
+            }
             assistDir = EnumAttackDir.Forward;
         }
         else if (assistDir == EnumAttackDir.Enemy)

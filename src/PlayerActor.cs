@@ -477,15 +477,15 @@ public class PlayerActor : Role
                 ai.roleData.masterID = newMasterID;
                 if (isMaster)
                 {
-                    if (!aiIdList.Contains(ai.roleData.id))
+                    if (!GameMain.Instance.localPlayerActor.aiIdList.Contains(ai.roleData.id))
                     {
                         ai.isLocAI = true;
                         ai.ResetMaster();
-                        aiIdList.Add(ai.roleData.id);
+                        GameMain.Instance.localPlayerActor.aiIdList.Add(ai.roleData.id);
                     }
-                    if (otherAiIdList.Contains(ai.roleData.id))
+                    if (GameMain.Instance.localPlayerActor.otherAiIdList.Contains(ai.roleData.id))
                     {
-                        otherAiIdList.Remove(ai.roleData.id);
+                        GameMain.Instance.localPlayerActor.otherAiIdList.Remove(ai.roleData.id);
                     }
                 }
             }
@@ -731,8 +731,8 @@ public class PlayerActor : Role
             string currWeaponID = roleData.weaponIconStateDict[6];
             msg += "[ffff00](" + Singleton<DataManager>.Instance.itemDataList.itemDict[currWeaponID].name + ")[-]\n";
             msg += "耐久度:[ff0000]" + roleData.Durability + "[-]---> ";
-            float ratio = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[currWeaponID].var2);
-            if ((roleData.Durability - atkNum * (1 - ratio)) < 0)
+            float ratio = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[currWeaponID].var2, System.Globalization.CultureInfo.InvariantCulture);
+            if ((roleData.Durability - atkNum * ratio) < 0)
             {
                 damageNum = atkNum - roleData.Durability + (int)(roleData.Durability * (1 - ratio));
                 roleData.Durability = 0;

@@ -59,7 +59,8 @@ public class SkillManager : Singleton<SkillManager>
                     
                     if (skillInfo.effect_bullet != string.Empty)
                     {
-                        // The index starts at 1, and the coroutine repeats until it passes count.
+                        // The index starts at 1, and each burst's coroutine carries its own copy and
+                        // repeats until it passes count.
                         // That fires count bullets 0.1 seconds apart; e.g. count 3 gives three
                         // shots over 0.2 seconds.
                         burstsIndex = 1;
@@ -76,7 +77,7 @@ public class SkillManager : Singleton<SkillManager>
                             // atkDistance.
                             targetPos = pos + dir * role.roleData.sniperRange;
                         }
-                        StartCoroutine(CreateBurstsBullet(parent, role.roleData, rotation, targetPos, pos, skillInfo));
+                        StartCoroutine(CreateBurstsBullet(parent, role.roleData, rotation, targetPos, pos, skillInfo, burstsIndex));
                     }
                     break;
                 case 3://拳头攻击
@@ -132,7 +133,7 @@ public class SkillManager : Singleton<SkillManager>
     }
 
     //子弹连射
-    IEnumerator CreateBurstsBullet(GameObject parent,RoleData roleData, Quaternion rotation, Vector3 targetPos, Vector3 pos, SkillInfoData skillInfo)
+    IEnumerator CreateBurstsBullet(GameObject parent,RoleData roleData, Quaternion rotation, Vector3 targetPos, Vector3 pos, SkillInfoData skillInfo, int index)
     {
         GameObject go = null;
         // The sniper (3003) uses the effectSniperBullet template instead of loading effect_bullet.
@@ -148,10 +149,10 @@ public class SkillManager : Singleton<SkillManager>
 
 
         yield return new WaitForSeconds(0.1f);
-        burstsIndex += 1;
-        if (burstsIndex <= skillInfo.count)
+        index += 1;
+        if (index <= skillInfo.count)
         {
-            StartCoroutine(CreateBurstsBullet(parent, roleData, rotation, targetPos, pos, skillInfo));
+            StartCoroutine(CreateBurstsBullet(parent, roleData, rotation, targetPos, pos, skillInfo, index));
         }
     }
 
@@ -213,7 +214,7 @@ public class SkillManager : Singleton<SkillManager>
         gunBullet.skillID = skillInfo.id;
         gunBullet.transform.position = startPos;
 
-        Vector3 m_Dir = (startPos - targetPos).normalized;
+        Vector3 m_Dir = (targetPos - startPos).normalized;
         Quaternion rotation = Quaternion.LookRotation(m_Dir);
 
         gunBullet.transform.rotation = rotation;

@@ -28,6 +28,8 @@ public class UIMessageBox : Singleton<UIMessageBox>
     {
         UILabel Label = prompt.transform.Find("Label").GetComponent<UILabel>();
         Label.text = text;
+        // An earlier message's pending hide would cut this one short.
+        CancelInvoke("HideMessageContent");
 
         // Scale mode grows the prompt from 0 to 1 over 0.3 s and hides it after 1.5 s. Other types
         // slide it up 100 units over 0.5 s and hide it after 1 s.

@@ -38,12 +38,11 @@ public class UIPlayerPropChange : MonoBehaviour
         propNum.text = curPropNum.ToString();
 
         propChangeNum.alpha = 1;
-        // A change of 0 shows as "-0", and a negative change gets a second minus sign, for example
-        // -5 shows as "--5".
+        // A negative change carries its own minus sign, for example -5 shows as "-5".
         if (changePropNum > 0)
             propChangeNum.text = "+" + changePropNum;
         else
-            propChangeNum.text = "-" + changePropNum;
+            propChangeNum.text = changePropNum.ToString();
 
         StartCoroutine(HideChangeProp());
     }

@@ -204,14 +204,14 @@ using UnityEngine.SceneManagement;
 
         /// <summary>
         /// Returns early when the slot already holds a room item, so the once-per-second refresh in
-        /// Update creates no duplicates. The item is created through PhotonNetwork.Instantiate.
+        /// Update creates no duplicates. The item is created on this client only.
         /// </summary>
         public void ShowRoomItem(int id, string name) {
             itemsSlots[id].HideLoadingSpr();
             if (itemsSlots[id].transform.Find("RoomItem(Clone)") != null) {
                 return;
             }
-            GameObject roomItem = PhotonNetwork.Instantiate("Prefabs/RoomItem", Vector3.zero, Quaternion.identity, 0);
+            GameObject roomItem = Instantiate(Resources.Load("Prefabs/RoomItem")) as GameObject;
             if (roomItem != null) {
                 UIRoomItem item = roomItem.GetComponent<UIRoomItem>();
                 item.gameObject.SetActive(true);
@@ -227,11 +227,12 @@ using UnityEngine.SceneManagement;
         /// <summary>
         /// Fills aiNameList with robotNum + 1 distinct names, and the entry at index roomID is the
         /// local player's own nickname. A random name that is already taken is drawn again. E.g.
-        /// with curAIIndex at 0, robotNum 3 and roomID 1, the list is bot, self, bot, bot.
+        /// with robotNum 3 and roomID 1, the list is bot, self, bot, bot.
         /// </summary>
         private void InitAIPlayerInRoom() {
             PlayerData.Instance.isAIModel = true;
             PlayerData.Instance.aiNameList.Clear();
+            curAIIndex = 0;
             while (PlayerData.Instance.aiNameList.Count <= PlayerData.Instance.robotNum) {
                 if (curAIIndex == PlayerData.Instance.roomID) {
                     //如果是自己则增加自己的名字

@@ -401,6 +401,7 @@ public class UISkillButton : MonoBehaviour
             if (IsInCancelSkillRanage())
             {
                 GameMain.Instance.OnCancelSkill(skillId);
+                button.transform.localScale = new Vector3(1, 1, 1);
                 return;
             }
 

@@ -49,7 +49,8 @@ public class UIStore : MonoBehaviour
     public void UseItem(UIStoreItem item)
     {
         // The reply carries no item, so the callback relies on this field; a second request before
-        // the reply overwrites it.
+        // the reply overwrites it. The callback clears it, so a reply to the dialog's own request
+        // finds it empty.
         _curUseStoreItem = item;
         Singleton<UIMessageBox>.Instance.ShowLoadingMessage();
 
@@ -61,6 +62,10 @@ public class UIStore : MonoBehaviour
     private void CallBack_Protobuf_UseItem(byte[] _msgData)
     {
         Singleton<UIMessageBox>.Instance.StopLoadingMessage();
+        if (_curUseStoreItem == null)
+        {
+            return;
+        }
 
         // The previously worn model is marked idle (0) before the new one is marked in use (1), so
         // at most one owned item stays marked 1.
@@ -76,6 +81,7 @@ public class UIStore : MonoBehaviour
         }
         // Only the old and new rows are redrawn, and the new row must use the updated itemType.
         RefreshChooseItem(_curUseStoreItem.id);
+        _curUseStoreItem = null;
     }
 
     //刷新玩家属性

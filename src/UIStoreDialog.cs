@@ -232,8 +232,7 @@ public class UIStoreDialog : MonoBehaviour
     //刷新状态（每秒更新一次）
     void OnTimerBySecond()
     {
-        // Once it reaches zero the count stays at 0 instead of going back to -1, and the button
-        // stays hidden until the dialog is reopened.
+        // Once it reaches zero the count goes back to -1 and the ad button shows again.
         if(_waitADTime == -1)
         {
             return;
@@ -241,7 +240,10 @@ public class UIStoreDialog : MonoBehaviour
         _waitADTime--;
         if (_waitADTime <= 0)
         {
-            _waitADTime = 0;
+            _waitADTime = -1;
+            freeGold.SetActive(true);
+            freeGoldLabel.text = Localization.Get("IDS_BUTTON_ADVERTISING");
+            return;
         }
         freeGoldLabel.text = Utils.GetTimeStr(_waitADTime);
     }

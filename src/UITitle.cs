@@ -76,8 +76,7 @@ public class UITitle : MonoBehaviour
         Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_LeaveLobby, CallBack_Protobuf_LeaveLobby);
         Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_BattleBegin, CallBack_Protobuf_BattleBegin);
 
-        // Added on every enable but never removed in OnDisable, so each re-enable adds another
-        // handler.
+        // Removed again in OnDisable, so one handler is registered while enabled.
         uiLobby.CloseLobbyCallback += CloseLobbyCallback; // 关界面回调
         
         AnalyticsWrapper.Instance.OpenPage("UIMain");
@@ -96,6 +95,7 @@ public class UITitle : MonoBehaviour
 
     private void OnDisable()
     {
+        uiLobby.CloseLobbyCallback -= CloseLobbyCallback;
         // The check handles teardown when the singleton is already gone; the page close call sits
         // inside it, so it is skipped then.
         if (Singleton<MessageCenter>.Instance != null)

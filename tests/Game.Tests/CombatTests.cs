@@ -46,6 +46,7 @@ public class CombatTests : IDisposable
 		var births = gm.aiActorDict.Values.Select(a => a.transform.position).ToArray();
 		var ammo = new Dictionary<AIActor, int>();
 		var feed = new List<string>();
+		var seen = new HashSet<UILabel>();
 		int f = 0, shown = -30, dropped = 0;
 		void Frame()
 		{
@@ -65,11 +66,11 @@ public class CombatTests : IDisposable
 			dropped += dead;
 			foreach (var a in gm.aiActorDict.Values) ammo[a] = a.weaponDataDict.Values.Sum(w => Math.Max(w.num, 0));
 			// the kill feed shows a line at most each second
-			var tips = gm.killTipsRoot.transform;
-			if (tips.childCount > feed.Count)
+			var lines = gm.killTipsRoot.GetComponentsInChildren<UILabel>().Where(seen.Add).ToList();
+			if (lines.Count > 0)
 			{
-				Assert.True(tips.childCount == feed.Count + 1 && f - shown >= 29);
-				feed.Add(tips.GetChild(feed.Count).GetComponent<UILabel>().text);
+				Assert.True(lines.Count == 1 && f - shown >= 29);
+				feed.Add(lines[0].text);
 				shown = f;
 			}
 		}
@@ -102,20 +103,23 @@ public class CombatTests : IDisposable
 		string aName = a.roleData.nickName, bName = b.roleData.nickName;
 		DataManager.Instance.skillInfoList.GetData(3003).atk = 100;
 
-		// armor of 40 at var2 0.3 runs out under 100 damage: 100 - 40 * 0.3 goes through, the slot empties
+		// armor of 40 at var2 0.3 takes 30 of 100 damage; the next hit runs past its 10: 100 - 10 * 0.3 goes through, the slot empties
 		gm.DropSkillMasterClientLoc("armor_1", me.transform.position, 40);
 		Host.Frames(5);
 		Shoot(me, a, 3003);
-		Assert.Equal((12, 0, ""), (Hp(me), (int)me.roleData.Durability, me.roleData.weaponIconStateDict[6]));
+		Assert.Equal((30, 10, "armor_1"), (Hp(me), (int)me.roleData.Durability, me.roleData.weaponIconStateDict[6]));
+		Assert.EndsWith("_1)[-]\n耐久度:[ff0000]40[-]---> [00ff00]10[-]HP:[ff0000]100[-]--->[00ff00]30[-]", me.roleData.hitLogList.Single());
+		me.roleData.propDict[RolePropKey.Hp] = 100;
+		Shoot(me, a, 3003);
+		Assert.Equal((3, 0, ""), (Hp(me), (int)me.roleData.Durability, me.roleData.weaponIconStateDict[6]));
 		Assert.False(me.roleData.uiButtonDict.ContainsKey("armor_1"));
-		Assert.EndsWith("_1)[-]\n耐久度:[ff0000]40[-]---> [00ff00]0[-]HP:[ff0000]100[-]--->[00ff00]12[-]", me.roleData.hitLogList.Single());
 
-		// armor of 100 takes 30 of 100 damage; only the killing hit returns true
+		// a robot's armor of 40 takes 30 of 100 damage as well; only the killing hit returns true
 		a.roleData.weaponIconStateDict[6] = "armor_1";
-		a.roleData.Durability = 100;
+		a.roleData.Durability = 40;
 		Assert.False(a.HurtLogic(me.roleData, 3003));
-		Assert.Equal((30, 70), (Hp(a), (int)a.roleData.Durability));
-		Assert.EndsWith("100[-]---> [00ff00]70[-]HP:[ff0000]100[-]--->[00ff00]30[-]", me.roleData.atkLogList.Last());
+		Assert.Equal((30, 10), (Hp(a), (int)a.roleData.Durability));
+		Assert.EndsWith("40[-]---> [00ff00]10[-]HP:[ff0000]100[-]--->[00ff00]30[-]", me.roleData.atkLogList.Last());
 		Vector3 body = a.transform.position;
 		int cells = gm.mapCellDict.Count;
 		Assert.True(a.HurtLogic(me.roleData, 3003));
@@ -130,7 +134,7 @@ public class CombatTests : IDisposable
 		// a grenade at half its range deals 80 - (80 - 20) / 2, and spares the far thrower
 		me.roleData.scopePosition = b.transform.position + new Vector3(2, 0, 0);
 		me.GrenadeHurtLogic(6000);
-		Assert.Equal((50, 12), (Hp(b), Hp(me)));
+		Assert.Equal((50, 3), (Hp(b), Hp(me)));
 
 		// a robot left: the match goes on, online too
 		PlayerData.Instance.isAIModel = false;
@@ -240,6 +244,13 @@ public class CombatTests : IDisposable
 		ai.transform.position = grass;
 		Engine.Step(Host.Frame);
 		Assert.Equal((1, gm.invisibleShader, false, false), (ai.GrassID, shader(ai), ai.roleInfo.gameObject.activeSelf, ai.shadow.activeSelf));
+		// the player walking into its patch sees it, and loses it again on leaving
+		me.transform.position = grass;
+		Engine.Step(Host.Frame);
+		Assert.Equal((gm.translucentShader, true), (shader(ai), ai.shadow.activeSelf));
+		me.transform.position = grass + new Vector3(20, 0, 0);
+		Engine.Step(Host.Frame);
+		Assert.Equal((gm.invisibleShader, false), (shader(ai), ai.shadow.activeSelf));
 		ai.transform.position = grass + new Vector3(20, 0, 0);
 		Engine.Step(Host.Frame);
 		Assert.Equal((-1, visible, true), (ai.GrassID, shader(ai), ai.shadow.activeSelf));

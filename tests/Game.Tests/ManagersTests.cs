@@ -284,10 +284,10 @@ public class ManagersTests : IDisposable
 		w.propNum.text = "";
 		w.ChangePropOver();
 		Assert.Equal("120", w.propNum.text);
-		// no change and a loss both get a minus put in front, as written
+		// no change shows 0, a loss its own minus
 		PlayerData.Instance.gold = 120;
-		Assert.Equal("-0", w.propChangeNum.text);
+		Assert.Equal("0", w.propChangeNum.text);
 		PlayerData.Instance.gold = 115;
-		Assert.Equal(("115", "--5"), (w.propNum.text, w.propChangeNum.text));
+		Assert.Equal(("115", "-5"), (w.propNum.text, w.propChangeNum.text));
 	}
 }

@@ -72,6 +72,9 @@ public class MatchSetupTests : IDisposable
 		Assert.Equal(9, p.robotNum);
 		Assert.Equal(10, p.aiNameList.Distinct().Count());
 		Assert.Equal("Me", p.aiNameList[3]);
+		// the same room drawing the names of a second bot match puts the player in its place again
+		TestScenes.Call(room, "InitAIPlayerInRoom");
+		Assert.Equal(("Me", 10), (p.aiNameList[3], p.aiNameList.Distinct().Count()));
 		Assert.False(room.photonUI.activeSelf);
 		Assert.True(room.loadingBG.activeSelf);
 		Assert.InRange(LoadMap(room), 100, 110);

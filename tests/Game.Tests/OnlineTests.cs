@@ -149,9 +149,12 @@ public class OnlineTests : IDisposable
 		Assert.False(gm.aiActorDict[2].isLocAI);
 		Assert.Equal(("R4", 3001, new Vector3(184, 15, 180)), (gm.aiActorDict[4].name, gm.aiActorDict[4].roleData.masterID, gm.aiActorDict[4].transform.position));
 
-		// Carl dies and hands his robot to Me, then leaves: two players remain, so nothing else moves
-		me.photonView.RPC("GetAllotAIActorRPC", PhotonNetwork.player, 3001);
+		// Carl dies and his actor hands his robot to Me, then leaves: two players remain, so nothing else moves
+		string skin = DataManager.Instance.itemDataList.GetData("role_man_1").var2;
+		var carl = PhotonNetwork.Instantiate(others[1], skin, new Vector3(100, 15, 100), Quaternion.identity).GetComponent<PlayerActor>();
+		carl.photonView.RPC("GetAllotAIActorRPC", PhotonNetwork.player, 3001);
 		PhotonNetwork.RemoveRemotePlayer(others[1]);
+		Assert.Empty(carl.aiIdList);
 		Assert.Equal(new[] { 0, 1, 4 }, me.aiIdList);
 		Assert.Equal(new[] { 2, 3 }, me.otherAiIdList);
 		Assert.True(gm.aiActorDict[4].isLocAI);

@@ -210,12 +210,25 @@ public class PlayerTests
 		Fire(Take("shotgun", 6), new Vector2(60, -30));
 		Host.Frames(4);
 		Assert.Equal(new[] { -37f, -27f, -17f }, Bullets().Select(b => Mathf.Round(Mathf.Atan2(b.endPos.z - b.startPos.z, b.endPos.x - b.startPos.x) * Mathf.Rad2Deg)).OrderBy(a => a));
-		// the rifle bursts its count, 3, 0.1 s apart
+		// the rifle bursts its count, 3, 0.1 s apart, and so does a robot's rifle fired during that burst
 		var rifle = Take("rifle", 10);
 		var seen = new HashSet<GunBullet>();
+		Robot.roleData.skillID = 3000;
+		bool robotFired = false;
 		Fire(rifle, new Vector2(60, 0));
-		for (int i = 0; i < 30; i++, Engine.Step(Host.Frame)) seen.UnionWith(Bullets().Where(b => b.skillID == 3000));
-		Assert.Equal(3, seen.Count);
+		for (int i = 0; i < 30; i++, Engine.Step(Host.Frame))
+		{
+			seen.UnionWith(Bullets().Where(b => b.skillID == 3000));
+			if (seen.Count > 0 && !robotFired) robotFired = SkillManager.Instance.ShootBullet(gm.bulletRoot, Vector3.forward, Robot);
+		}
+		Assert.Equal((3, 3), (seen.Count(b => b.sender == d), seen.Count(b => b.sender == Robot.roleData)));
+
+		// a bullet started by the tween alone flies with it, halfway in 1 s
+		var tweened = new GameObject("Tweened").AddComponent<GunBullet>();
+		tweened.InitBullet(Vector3.zero, new Vector3(10, 0, 0));
+		Host.Frames(30);
+		Assert.True(tweened != null);
+		Near(new Vector3(5, 0, 0), tweened.transform.position);
 
 		// the sniper's aim grows while held, its red thread on the actor, and the shot goes that far
 		Vector2 c = Take("awm", 3).joystick.transform.position;
@@ -259,5 +272,18 @@ public class PlayerTests
 		Assert.Equal((d, 1000), (fist.sender, fist.skillID));
 		Host.Frames(20);
 		Assert.Empty(me.actor.r_hand.GetComponentsInChildren<Fist>());
+
+		// a model driver's attack on a released stick after the assist keeps its facing and shoots ahead
+		var model = new GameObject("Model");
+		model.SetActive(false);
+		var driver = model.AddComponent<Player>();
+		driver.man = new GameObject("Man");
+		driver.man.AddComponent<SkinnedMeshRenderer>();
+		model.SetActive(true);
+		model.transform.rotation = Quaternion.Euler(0, 90, 0);
+		driver.ShowAssist();
+		driver.SetAttackEvent(new GameObject("Stick").AddComponent<Joystick>());
+		Near(Vector3.right, model.transform.forward);
+		Near(Vector3.right, driver.bullteDir);
 	}
 }

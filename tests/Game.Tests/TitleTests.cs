@@ -70,6 +70,10 @@ public class TitleTests : IDisposable
 		SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_UnityAD, new C2SSeeUnityAd());
 		Until(() => Label(main + "Gold") == "1100");
 
+		// back from the store, the lobby's close still has the one handler that sends the leave
+		Host.Click(Host.Find(main + "Store"));
+		Host.Click(Host.Find("UIRoot/UIStore/Back"));
+		Assert.Single(UnityEngine.Object.FindObjectOfType<UITitle>().uiLobby.CloseLobbyCallback.GetInvocationList());
 		Host.Click(Host.Find(main + "OnLine"));
 		Until(() => Shown("UIRoot/UITitle/UILobby"));
 		Assert.Equal("Estimated wait 00:02", Label("UIRoot/UITitle/UILobby/WaitTime"));
@@ -107,11 +111,16 @@ public class TitleTests : IDisposable
 		Engine.Step(0f);
 		Assert.True(Shown("UIRoot/Model/Preview/Preview_Man_2(Clone)") && !Shown("UIRoot/Model/Preview/Preview_Man_1(Clone)"));
 
-		// equipped again from the dialog: the store's own handler of the reply fails on its empty row, the dialog's still runs
+		// equipped again from the dialog: the store's own handler of the reply leaves it to the dialog's
 		Host.Click(Host.Find("UIRoot/UITitle/MainRoot/Store"));
 		Host.Click(Rows()[0].gameObject);
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += log;
 		Host.Click(Host.Find("UIRoot/UIStore/UIStoreDialog/ChooseNo"));
 		Until(() => Shown("UIRoot/UIStore/UIStoreDialog/ChooseYes"));
+		Application.logMessageReceived -= log;
+		Assert.Empty(errors);
 		Assert.Equal(new[] { "use", "idle", "buy", "buy" }, Rows().Select(State));
 		Assert.Equal(("role_man_1", 0, 1), (a.role.modelID, PlayerData.Instance.itemDict["role_man_2"].itemType, PlayerData.Instance.itemDict["role_man_1"].itemType));
 	}
