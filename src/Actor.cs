@@ -174,8 +174,9 @@ public class Actor : MonoBehaviour {
             // "awm" and "grenade" stay visible until they are hidden explicitly. Every other item
             // hides itself after 1 second.
             if (itemId != "awm" && itemId != "grenade") {
-                if (this.hideWeaponRoutines.ContainsKey(itemId) && this.hideWeaponRoutines[itemId] != null) {
-                    StopCoroutine(this.hideWeaponRoutines[itemId]);
+                Coroutine pendingHide;
+                if (this.hideWeaponRoutines.TryGetValue(itemId, out pendingHide) && pendingHide != null) {
+                    StopCoroutine(pendingHide);
                 }
                 this.hideWeaponRoutines[itemId] = StartCoroutine(DelayHideWeaponModel(itemId));
             }

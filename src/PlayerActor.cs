@@ -477,15 +477,18 @@ public class PlayerActor : Role
                 ai.roleData.masterID = newMasterID;
                 if (isMaster)
                 {
-                    if (!GameMain.Instance.localPlayerActor.aiIdList.Contains(ai.roleData.id))
+                    // The new master is this client, so the ids go on the local player's lists,
+                    // not on those of the actor this runs on (the dead player's).
+                    PlayerActor local = GameMain.Instance.localPlayerActor;
+                    if (!local.aiIdList.Contains(ai.roleData.id))
                     {
                         ai.isLocAI = true;
                         ai.ResetMaster();
-                        GameMain.Instance.localPlayerActor.aiIdList.Add(ai.roleData.id);
+                        local.aiIdList.Add(ai.roleData.id);
                     }
-                    if (GameMain.Instance.localPlayerActor.otherAiIdList.Contains(ai.roleData.id))
+                    if (local.otherAiIdList.Contains(ai.roleData.id))
                     {
-                        GameMain.Instance.localPlayerActor.otherAiIdList.Remove(ai.roleData.id);
+                        local.otherAiIdList.Remove(ai.roleData.id);
                     }
                 }
             }

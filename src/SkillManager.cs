@@ -20,10 +20,6 @@ public class SkillManager : Singleton<SkillManager>
     public GameObject effectSniperBullet;
 
     public GameObject effectInfrared;
-    /// <summary>
-    /// 子弹连射
-    /// </summary>
-    private int burstsIndex = 0;
 
     void Start ()
     {
@@ -63,7 +59,6 @@ public class SkillManager : Singleton<SkillManager>
                         // repeats until it passes count.
                         // That fires count bullets 0.1 seconds apart; e.g. count 3 gives three
                         // shots over 0.2 seconds.
-                        burstsIndex = 1;
                         Quaternion rotation = role.actor.transform.rotation;
                         Vector3 pos = new Vector3(role.actor.transform.position.x, role.actor.transform.position.y + 0.5f, role.actor.transform.position.z);
                         Vector3 targetPos;
@@ -77,7 +72,7 @@ public class SkillManager : Singleton<SkillManager>
                             // atkDistance.
                             targetPos = pos + dir * role.roleData.sniperRange;
                         }
-                        StartCoroutine(CreateBurstsBullet(parent, role.roleData, rotation, targetPos, pos, skillInfo, burstsIndex));
+                        StartCoroutine(CreateBurstsBullet(parent, role.roleData, rotation, targetPos, pos, skillInfo, 1));
                     }
                     break;
                 case 3://拳头攻击
