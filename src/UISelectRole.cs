@@ -11,14 +11,14 @@ public class UISelectRole : MonoBehaviour {
 	void Start () {
         RefreshNameOnClick();
         // Paired with the removal in OnDestroy.
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_CreatRole, new Callback_NetMessage_Handle(CreateRoleCallBack));
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_CreatRole, CreateRoleCallBack);
 	}
 
     void OnDestroy()
     {
         // A new delegate for the same method and instance compares equal to the one added in
         // Start.
-        Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_CreatRole, new Callback_NetMessage_Handle(CreateRoleCallBack));
+        Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_CreatRole, CreateRoleCallBack);
     }
 
     public void RefreshNameOnClick()
@@ -31,15 +31,15 @@ public class UISelectRole : MonoBehaviour {
         // add Analytics
         AnalyticsWrapper.Instance.LogEvent("CreateRole", false);
 
-        string s = playerName.text;
+        string nickName = playerName.text;
         // Invalid names send nothing and show no loading message.
-        if (Utils.ValidateNewplayerName(s))
+        if (Utils.ValidateNewplayerName(nickName))
         {
             Singleton<UIMessageBox>.Instance.ShowLoadingMessage();
 
             C2SCreatRole c2s = new C2SCreatRole();
             c2s.accountId = PlayerData.Instance.uid;
-            c2s.nickName = s;
+            c2s.nickName = nickName;
 
             SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_CreatRole, c2s);
         }
