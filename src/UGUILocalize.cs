@@ -25,11 +25,11 @@ public class UGUILocalize : MonoBehaviour
             // Empty or null results are ignored, so the Text keeps its current content.
             if (!string.IsNullOrEmpty(value))
             {
-                MaskableGraphic StyleGraphic = this.GetComponent<MaskableGraphic>();
-                Text PieceText = StyleGraphic as Text;
-                if (PieceText != null)
+                MaskableGraphic graphic = this.GetComponent<MaskableGraphic>();
+                Text label = graphic as Text;
+                if (label != null)
                 {
-                    PieceText.text = value;
+                    label.text = value;
                 }
             }
         }

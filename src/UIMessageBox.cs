@@ -26,8 +26,8 @@ public class UIMessageBox : Singleton<UIMessageBox>
 	
 	public void ShowMessageContent (string text, MB_TYPE type = MB_TYPE.MB_SCALE_TEXT) 
     {
-        UILabel Label = prompt.transform.Find("Label").GetComponent<UILabel>();
-        Label.text = text;
+        UILabel label = prompt.transform.Find("Label").GetComponent<UILabel>();
+        label.text = text;
         // An earlier message's pending hide would cut this one short.
         CancelInvoke("HideMessageContent");
 

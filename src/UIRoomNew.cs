@@ -262,8 +262,8 @@ using UnityEngine.SceneManagement;
                     if (costTime >= 1) {
                         costTime--;
                         foreach (PhotonPlayer p in PhotonNetwork.playerList) {
-                            string[] m_Msgs = p.NickName.Split(',');
-                            ShowRoomItem(int.Parse(m_Msgs[1]), m_Msgs[0]);
+                            string[] nickParts = p.NickName.Split(',');
+                            ShowRoomItem(int.Parse(nickParts[1]), nickParts[0]);
                         }
                         if (!isLoadMap) {
                             _nowprocess = 0;

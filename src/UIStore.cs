@@ -113,8 +113,8 @@ public class UIStore : MonoBehaviour
         {
             GameObject go = NGUITools.AddChild(grid.gameObject, storeItem.gameObject);
             go.SetActive(true);
-            UIStoreItem script = go.GetComponent<UIStoreItem>();
-            script.InitStoreItem(this, i, data);
+            UIStoreItem item = go.GetComponent<UIStoreItem>();
+            item.InitStoreItem(this, i, data);
 
             // If no entry matches the worn model, curChooseItemId keeps its earlier value, which
             // RefreshChooseItem later uses as an index.
@@ -123,8 +123,8 @@ public class UIStore : MonoBehaviour
                 curChooseItemId = i;
             }
 
-            script.gameObject.SetActive(true);
-            storeItemsList.Add(script);
+            item.gameObject.SetActive(true);
+            storeItemsList.Add(item);
 
             i++;
         }

@@ -163,8 +163,7 @@ public class UITitle : MonoBehaviour
         Singleton<UIMessageBox>.Instance.StopLoadingMessage();
         // matchWillTime feeds the lobby countdown.
         S2CEnterLobby s2cMsg = SocketManager.ProtoBuf_Deserialize <S2CEnterLobby>(_msgData);
-        int _waitTime = s2cMsg.matchWillTime;
-        uiLobby.InitInfoData(_waitTime);
+        uiLobby.InitInfoData(s2cMsg.matchWillTime);
         uiLobby.gameObject.SetActive(true);
     }
 
