@@ -38,7 +38,7 @@ public class RankCountDown : MonoBehaviour
     }
     void OnTimerBySecond()
     {
-        LaunchProjectile(); 
+        CountDownOneSecond(); 
     }
     // Update is called once per frame
     void Update ()
@@ -95,7 +95,7 @@ public class RankCountDown : MonoBehaviour
     /// <summary>
     /// Counts down one second per timer tick, using the same zero guard as CountDownTextUpdate.
     /// </summary>
-    private void LaunchProjectile()
+    private void CountDownOneSecond()
     {
         if (_Time > new DateTime(0))
         {

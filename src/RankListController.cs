@@ -93,16 +93,16 @@ public class RankListController : MonoBehaviour, IEnhancedScrollerDelegate
     void CallBack_Protobuf_QueryRank(byte[] _msgData)
     {
         Singleton<UIMessageBox>.Instance.StopLoadingMessage();
-        ProtoCode.S2CQueryRank rankInfo = SocketManager.ProtoBuf_Deserialize<ProtoCode.S2CQueryRank>(_msgData);
+        ProtoCode.S2CQueryRank reply = SocketManager.ProtoBuf_Deserialize<ProtoCode.S2CQueryRank>(_msgData);
         // The player's rank and cells use the current index, so this shows the board last clicked,
         // even if the reply belongs to an earlier request.
-        playerRankInfo.GetComponent<PlayerRankInfo>().SetPlayerRankInfo(rankInfo.rank, rankInfo.var, index);
-        rankAwardImage.GetComponent<RankAwardImage>().SetRankAwardImage(rankInfo.lastRank, rankInfo.awardState);
-        rankAwardButton.GetComponent<RankAwardButton>().SetRankAwardButton(rankInfo.lastRank, rankInfo.awardState);
-        rankCountDown.setCountDownText(rankInfo.resetTime);
+        playerRankInfo.GetComponent<PlayerRankInfo>().SetPlayerRankInfo(reply.rank, reply.var, index);
+        rankAwardImage.GetComponent<RankAwardImage>().SetRankAwardImage(reply.lastRank, reply.awardState);
+        rankAwardButton.GetComponent<RankAwardButton>().SetRankAwardButton(reply.lastRank, reply.awardState);
+        rankCountDown.setCountDownText(reply.resetTime);
         // Replaces the list wholesale before ReloadData, so the scroller reads the new count and
         // rows.
-        rankInfoList = rankInfo.ranksInfos;
+        rankInfoList = reply.ranksInfos;
         rankListScroller.ReloadData();
     }
 
