@@ -183,13 +183,13 @@ public class UISkillButton : MonoBehaviour
         int[] tempWeaponPosArray = System.Array.ConvertAll(itemData.pos.Split(','), s => int.Parse(s));
         // Every slot this item can occupy loses its swap prompt, so only one button offers the
         // same pickup.
-        foreach (var item in tempWeaponPosArray)
+        foreach (var weaponPos in tempWeaponPosArray)
         {
-            var weaponUIPos = GameMain.Instance.localPlayerActor.roleData.weaponIconStateDict[item];
+            var slotItemId = GameMain.Instance.localPlayerActor.roleData.weaponIconStateDict[weaponPos];
 
-            if (GameMain.Instance.localPlayerActor.roleData.uiButtonDict.ContainsKey(weaponUIPos))
+            if (GameMain.Instance.localPlayerActor.roleData.uiButtonDict.ContainsKey(slotItemId))
             {
-                GameMain.Instance.localPlayerActor.roleData.uiButtonDict[weaponUIPos].SetReplaceIcon(false);
+                GameMain.Instance.localPlayerActor.roleData.uiButtonDict[slotItemId].SetReplaceIcon(false);
             }
         }
 
