@@ -21,7 +21,7 @@ public class PlayerActor : Role
     {
         //监听事件
         InitData();
-        if (PlayerData.Instance.isAIModel || base.photonView.isMine)
+        if (PlayerData.Instance.isAIModel || photonView.isMine)
         {
             AddCallbackListner();
             //相机关联到本地玩家
@@ -97,17 +97,17 @@ public class PlayerActor : Role
         roleData = new RoleData();
         roleData.initData((RoleSex)Singleton<DataManager>.Instance.itemDataList.GetData(PlayerData.Instance.role_mine.modelID).var1);
         roleData.isAI = false;
-        if (!(PlayerData.Instance.isAIModel))
+        if (!PlayerData.Instance.isAIModel)
         {
-            roleData.id = base.photonView.viewID;
-            string[] nickNameList = base.photonView.owner.NickName.Split(',');
+            roleData.id = photonView.viewID;
+            string[] nickNameList = photonView.owner.NickName.Split(',');
             if (nickNameList != null && nickNameList.Length == 2)
             {
                 roleData.nickName = nickNameList[0];
             }
             else
             {
-                roleData.nickName = base.photonView.owner.NickName;
+                roleData.nickName = photonView.owner.NickName;
             }
         }
         else
@@ -117,9 +117,9 @@ public class PlayerActor : Role
         }
         roleInfo.nameLabel.text = roleData.nickName;
         roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
-        if (!(PlayerData.Instance.isAIModel) && base.photonView.isMine)
+        if (!PlayerData.Instance.isAIModel && photonView.isMine)
         {
-            base.photonView.owner.NickName = roleData.nickName;
+            photonView.owner.NickName = roleData.nickName;
         }
     }
 
@@ -158,9 +158,9 @@ public class PlayerActor : Role
             SkillInfoData skillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(roleData.skillID);
             if(roleData.skillID != 6000)
                 Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(skillInfo.bulletSfx);
-            if ((PlayerData.Instance.isAIModel) == false)
+            if (!PlayerData.Instance.isAIModel)
             {
-                base.photonView.RPC("ReadyOpenFireRPC", PhotonTargets.Others, vec, roleData.skillID, roleData.scopePosition, (float)roleData.sniperRange);
+                photonView.RPC("ReadyOpenFireRPC", PhotonTargets.Others, vec, roleData.skillID, roleData.scopePosition, roleData.sniperRange);
             }
         }
     }
@@ -179,21 +179,21 @@ public class PlayerActor : Role
     {
         if (this != null)
         {
-            base.photonView.RPC("AIOnOpenFireRPC", PhotonTargets.Others, aiID, vec, useWeaponID);
+            photonView.RPC("AIOnOpenFireRPC", PhotonTargets.Others, aiID, vec, useWeaponID);
         }
     }
     public void AIExitGame(int aiID, int killerID = default(int), int skillID = default(int), string hitSTR = "", string killName = "notoxic circle")
     {
         if (this != null)
         {
-            base.photonView.RPC("AIExitGameRPC", PhotonTargets.Others, aiID, killerID, skillID, hitSTR, killName);
+            photonView.RPC("AIExitGameRPC", PhotonTargets.Others, aiID, killerID, skillID, hitSTR, killName);
         }
     }
     public void AIRefreshHp(int aiID, int hp)
     {
         if (this != null)
         {
-            base.photonView.RPC("AIRefreshHpRPC", PhotonTargets.Others, aiID, hp);
+            photonView.RPC("AIRefreshHpRPC", PhotonTargets.Others, aiID, hp);
         }
     }
     /// <summary>
@@ -217,7 +217,7 @@ public class PlayerActor : Role
         GameMain.Instance.InterruptionSupply();
         if (joystick.joystickType == EnumJoystickType.Move)
         {
-            if ((PlayerData.Instance.isAIModel) || base.photonView.isMine)
+            if (PlayerData.Instance.isAIModel || photonView.isMine)
             {
                 if (actor.curAction == EnumRoleAction.ROLL || actor.curAction == EnumRoleAction.ATK_SNIPER_START)
                 {
@@ -239,7 +239,7 @@ public class PlayerActor : Role
         GameMain.Instance.InterruptionSupply();
         if (joystick.joystickType == EnumJoystickType.Move)
         {
-            if ((PlayerData.Instance.isAIModel) || base.photonView.isMine)
+            if (PlayerData.Instance.isAIModel || photonView.isMine)
             {
                 if (actor.curAction == EnumRoleAction.ROLL
                     || actor.curAction == EnumRoleAction.ATK_SNIPER_START
@@ -346,7 +346,7 @@ public class PlayerActor : Role
                     aiData.actor.prvAction = prvAction;
                     aiData.curPos = curPos;
                     aiData.curRotation = curRotation;
-                    if (hp != (int)aiData.roleData.propDict[RolePropKey.Hp])
+                    if (hp != aiData.roleData.propDict[RolePropKey.Hp])
                     {
                         aiData.roleData.propDict[RolePropKey.Hp] = hp;
                         aiData.roleInfo.RefeshHp(aiData.roleData.propDict[RolePropKey.Hp]);
@@ -357,7 +357,7 @@ public class PlayerActor : Role
     }
     private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
-        if ((PlayerData.Instance.isAIModel) == true)
+        if (PlayerData.Instance.isAIModel)
         {
             return;
         }
@@ -391,7 +391,7 @@ public class PlayerActor : Role
                 string itemId = roleData.weaponIconStateDict[6];
                 if (roleData.uiButtonDict.ContainsKey(itemId))
                 {
-                    roleData.uiButtonDict[itemId].RefreshNum((int)weaponDur);
+                    roleData.uiButtonDict[itemId].RefreshNum(weaponDur);
                 }
             }
             if (curPos == Vector3.zero)
@@ -499,7 +499,7 @@ public class PlayerActor : Role
     private void GetAllotAIActorRPC(int oriMasterID)
     {
         AllotAIActorLoc(oriMasterID, GameMain.Instance.localPlayerActor.roleData.id, true);
-        base.photonView.RPC("AllotAIActorRPC", PhotonTargets.Others, oriMasterID, GameMain.Instance.localPlayerActor.roleData.id);
+        photonView.RPC("AllotAIActorRPC", PhotonTargets.Others, oriMasterID, GameMain.Instance.localPlayerActor.roleData.id);
     }
 
     /// <summary>
@@ -516,7 +516,7 @@ public class PlayerActor : Role
         //判断该玩家是否有空投的装备，有就随机丢下
         if (roleData.itemNumDict.Count > 0)
         {
-            GameMain.Instance.DropSkillMasterClient(transform.position, roleData.itemNumDict, (int)roleData.Durability);
+            GameMain.Instance.DropSkillMasterClient(transform.position, roleData.itemNumDict, roleData.Durability);
         }
         roleInfo.RefeshHp(0);
         if (hitSTR != string.Empty)
@@ -542,7 +542,7 @@ public class PlayerActor : Role
         {
             GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_DIE_WAY"), roleData.nickName));
         }
-        base.photonView.RPC("RefreshRoomPlayersRPC", PhotonTargets.Others, killerID, killName, roleData.nickName, useWeaponName);
+        photonView.RPC("RefreshRoomPlayersRPC", PhotonTargets.Others, killerID, killName, roleData.nickName, useWeaponName);
         PhotonNetwork.LeaveRoom();
         GameObject.Destroy(this.gameObject);
     }
@@ -591,7 +591,7 @@ public class PlayerActor : Role
                 roleData.propDict[RolePropKey.Hp] -= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue;
                 EncryptInt minHp = 0;
                 GameMain.Instance.localPlayerActor.roleInfo.RefeshHp((GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp] < minHp) ? minHp : GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp]);
-                if (!roleData.isDead && ((int)roleData.propDict[RolePropKey.Hp]) <= 0)
+                if (!roleData.isDead && roleData.propDict[RolePropKey.Hp] <= 0)
                 {
                     if (!PlayerData.Instance.isAIModel)
                     {
@@ -599,7 +599,7 @@ public class PlayerActor : Role
                         {
                             if (pp.NickName != roleData.nickName)
                             {
-                                base.photonView.RPC("GetAllotAIActorRPC", pp, roleData.id);
+                                photonView.RPC("GetAllotAIActorRPC", pp, roleData.id);
                                 break;
                             }
                         }
@@ -722,7 +722,7 @@ public class PlayerActor : Role
             int range = skillData.atkRangeVar;
             int maxAtk = skillData.atk;
             int minAtk = (int)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("grenade_damage_min");
-            atkNum = (int)((1 - (distance) / range) * ((maxAtk) - (minAtk))) + minAtk;
+            atkNum = (int)((1 - distance / range) * (maxAtk - minAtk)) + minAtk;
         }
 
 
@@ -750,8 +750,8 @@ public class PlayerActor : Role
             {
                 damageNum = (int)(atkNum * (1 - ratio));
                 int curDur = roleData.Durability - (int)(atkNum * ratio);
-                GameMain.Instance.RefreshDurability(roleData.id, currWeaponID, (int)(curDur));
-                msg += "[00ff00]" + (int)(curDur) + "[-]";
+                GameMain.Instance.RefreshDurability(roleData.id, currWeaponID, curDur);
+                msg += "[00ff00]" + curDur + "[-]";
             }
         }
         else
@@ -760,7 +760,7 @@ public class PlayerActor : Role
         }
         if (!roleData.isDead)
         {
-            if (((int)roleData.propDict[RolePropKey.Hp] - damageNum) <= 0)
+            if ((roleData.propDict[RolePropKey.Hp] - damageNum) <= 0)
             {
                 msg += "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]0[-]";
                 if (isAtkMySelf)
@@ -769,7 +769,7 @@ public class PlayerActor : Role
                     {
                         if (pp.NickName != roleData.nickName)
                         {
-                            base.photonView.RPC("GetAllotAIActorRPC", pp, roleData.id);
+                            photonView.RPC("GetAllotAIActorRPC", pp, roleData.id);
                             break;
                         }
                     }
@@ -777,15 +777,15 @@ public class PlayerActor : Role
                 }
                 else
                 {
-                    if (!(PlayerData.Instance.isAIModel))
+                    if (!PlayerData.Instance.isAIModel)
                     {
                         AllotAIActorLoc(roleData.id, data.isAI == true ? data.masterID : data.id, true);
-                        base.photonView.RPC("AllotAIActorRPC", PhotonTargets.Others, roleData.id, data.isAI == true ? data.masterID : data.id);
+                        photonView.RPC("AllotAIActorRPC", PhotonTargets.Others, roleData.id, data.isAI == true ? data.masterID : data.id);
                         foreach (PhotonPlayer pp in PhotonNetwork.playerList)
                         {
                             if (pp.NickName == roleData.nickName)
                             {
-                                base.photonView.RPC("ExitGameRPC", pp, data.id, skillID, msg, data.nickName);
+                                photonView.RPC("ExitGameRPC", pp, data.id, skillID, msg, data.nickName);
                                 break;
                             }
                         }
@@ -800,10 +800,10 @@ public class PlayerActor : Role
             }
             else
             {
-                msg += "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]" + ((int)roleData.propDict[RolePropKey.Hp] - damageNum) + "[-]";
-                if (!(PlayerData.Instance.isAIModel))
+                msg += "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]" + (roleData.propDict[RolePropKey.Hp] - damageNum) + "[-]";
+                if (!PlayerData.Instance.isAIModel)
                 {
-                    base.photonView.RPC("RefreshHpRPC", PhotonTargets.All, roleData.id, skillID, damageNum, msg, true);
+                    photonView.RPC("RefreshHpRPC", PhotonTargets.All, roleData.id, skillID, damageNum, msg, true);
                 }
                 else
                 {
@@ -821,16 +821,16 @@ public class PlayerActor : Role
 
     void FixedUpdate()
     {
-        float _elapsedTime = Time.deltaTime;
-        if (!(PlayerData.Instance.isAIModel))
+        float deltaTime = Time.deltaTime;
+        if (!PlayerData.Instance.isAIModel)
         {
-            if (!base.photonView.isMine)
+            if (!photonView.isMine)
             {
                 if (Vector3.Distance(this.transform.position, curPos) > 0.3f)
                 {
-                    this.transform.position = Vector3.Lerp(this.transform.position, curPos, _elapsedTime * roleData.MoveSpeed);
+                    this.transform.position = Vector3.Lerp(this.transform.position, curPos, deltaTime * roleData.MoveSpeed);
                 }
-                actor.transform.rotation = Quaternion.Lerp(actor.transform.rotation, curRotation, _elapsedTime * roleData.MoveSpeed * 2);
+                actor.transform.rotation = Quaternion.Lerp(actor.transform.rotation, curRotation, deltaTime * roleData.MoveSpeed * 2);
             }
             else
             {
@@ -844,10 +844,10 @@ public class PlayerActor : Role
                         {
                             if (Vector3.Distance(ai.transform.position, ai.curPos) > 0.3f)
                             {
-                                ai.transform.position = Vector3.Lerp(ai.transform.position, ai.curPos, _elapsedTime * ai.roleData.MoveSpeed);
+                                ai.transform.position = Vector3.Lerp(ai.transform.position, ai.curPos, deltaTime * ai.roleData.MoveSpeed);
                             }
                         }
-                        ai.actor.transform.rotation = Quaternion.Lerp(ai.actor.transform.rotation, ai.curRotation, _elapsedTime * ai.roleData.MoveSpeed * 2);
+                        ai.actor.transform.rotation = Quaternion.Lerp(ai.actor.transform.rotation, ai.curRotation, deltaTime * ai.roleData.MoveSpeed * 2);
                     }
                 }
                 CheckPoisonLogic();
@@ -858,8 +858,8 @@ public class PlayerActor : Role
             CheckPoisonLogic();
         }
 
-        RollLogic(_elapsedTime);
-        ShowRoleInfoLogic(_elapsedTime);
+        RollLogic(deltaTime);
+        ShowRoleInfoLogic(deltaTime);
     }
 
     private void RollLogic(float deltaTime)
