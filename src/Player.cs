@@ -127,7 +127,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void SetAttackEvent(Joystick joystick)
     {
-        Vector3 vec = base.transform.forward;
+        Vector3 vec = transform.forward;
         if (assistDir == EnumAttackDir.Joystick)
         {
             if (joystick.joystickAxis != Vector2.zero)
@@ -141,7 +141,7 @@ public class Player : MonoBehaviour
             vec = bullteDir;
             assistDir = EnumAttackDir.Forward;
         }
-        base.transform.rotation = Quaternion.LookRotation(vec);
+        transform.rotation = Quaternion.LookRotation(vec);
         SetAttackEvent(vec);
     }
 

@@ -76,18 +76,18 @@ public class SkillManager : Singleton<SkillManager>
                     }
                     break;
                 case 3://拳头攻击
-                    GameObject go5 = EvroLio.ResourceLoader.Load("Prefabs/Bullet/Fist") as GameObject;
-                    Fist fist = NGUITools.AddChild(role.actor.r_hand.gameObject, go5).GetComponent<Fist>();
+                    GameObject fistPrefab = EvroLio.ResourceLoader.Load("Prefabs/Bullet/Fist") as GameObject;
+                    Fist fist = NGUITools.AddChild(role.actor.r_hand.gameObject, fistPrefab).GetComponent<Fist>();
                     fist.sender = role.roleData;
                     fist.skillID = skillID;
                     fist.transform.localScale = new Vector3(30,30,30);
                     break;
                 case 5://抛物线子弹（手雷）
-                    GameObject go3 = EvroLio.ResourceLoader.Load("Prefabs/Bullet/ParabolaBullet") as GameObject;
+                    GameObject grenadePrefab = EvroLio.ResourceLoader.Load("Prefabs/Bullet/ParabolaBullet") as GameObject;
                     // The clone starts inactive, so InitData runs before the bullet becomes
                     // active.
-                    go3.SetActive(false);
-                    ParabolaBullet parabolaBullet = NGUITools.AddChild(GameMain.Instance.bulletRoot, go3).GetComponent<ParabolaBullet>();
+                    grenadePrefab.SetActive(false);
+                    ParabolaBullet parabolaBullet = NGUITools.AddChild(GameMain.Instance.bulletRoot, grenadePrefab).GetComponent<ParabolaBullet>();
                     parabolaBullet.transform.position = role.actor.r_hand.transform.position;
                     parabolaBullet.InitData(role, skillID);
                     parabolaBullet.gameObject.SetActive(true);
@@ -105,7 +105,7 @@ public class SkillManager : Singleton<SkillManager>
     /// </summary>
     public void PlayEffectGrenade(Role role, int skillID)
     {
-        GameObject effect = NGUITools.AddChild(GameMain.Instance.bulletRoot.gameObject, effectGrenade.gameObject) as GameObject;
+        GameObject effect = NGUITools.AddChild(GameMain.Instance.bulletRoot.gameObject, effectGrenade.gameObject);
         effect.SetActive(true);
         effect.transform.position = role.roleData.scopePosition;
         //效果音
