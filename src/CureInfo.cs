@@ -93,7 +93,7 @@ public class CureInfo : MonoBehaviour {
         Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX("Audio/sfx/eat_hp_potion");//吃药声音
 
         // When the last potion is used, its slot is cleared.
-        if ((int)GameMain.Instance.localPlayerActor.roleData.itemNumDict[itemData.id] <= 0)
+        if (GameMain.Instance.localPlayerActor.roleData.itemNumDict[itemData.id] <= 0)
         {
             GameMain.Instance.ClearWeaponData(itemData.id, 7);
         }

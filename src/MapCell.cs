@@ -52,8 +52,6 @@ public class MapCell : Photon.MonoBehaviour
         }
     }
 
-    private static System.Converter<string, int> dp;
-
     void OnTriggerEnter(Collider other)
     {
         PlayerActor playerActor = other.gameObject.GetComponent<PlayerActor>();
