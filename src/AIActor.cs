@@ -18,7 +18,7 @@ public class AIActor : Role
 
     public GameObject agentObj;
 
-    private Vector3 moveSafeTragetPos;
+    private Vector3 moveSafeTargetPos;
 
     private Role targetRole;
 
@@ -49,8 +49,8 @@ public class AIActor : Role
 
     private void Start()
     {
-        actor.OnOpenFireCallback += new Callback(OnOpenFire);
-        actor.OnOpenFireOverCallback += new Callback(OnOpenFireOver);
+        actor.OnOpenFireCallback += OnOpenFire;
+        actor.OnOpenFireOverCallback += OnOpenFireOver;
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ public class AIActor : Role
         roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
         roleInfo.nameLabel.text = roleData.nickName;
         isShowRoleInfo = false;
-        base.transform.name = roleData.nickName;
+        transform.name = roleData.nickName;
         actor.SetAction(EnumRoleAction.IDLE);
         InitWeaponData();
     }
@@ -84,29 +84,29 @@ public class AIActor : Role
     /// </summary>
     private void InitWeaponData()
     {
-        string[] array = new string[4]
+        string[] itemIDs = new string[4]
         {
             "fist",
             "handgun",
             "rifle",
             "shotgun"
         };
-        int[] array2 = new int[4]
+        int[] nums = new int[4]
         {
             -1,
             7,
             5,
             4
         };
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < itemIDs.Length; i++)
         {
-            AIWeaponData aIWeaponData = new AIWeaponData();
-            aIWeaponData.itemID = array[i];
-            aIWeaponData.num = array2[i];
-            aIWeaponData.InitData();
+            AIWeaponData weaponData = new AIWeaponData();
+            weaponData.itemID = itemIDs[i];
+            weaponData.num = nums[i];
+            weaponData.InitData();
             // Dictionary insertion order is what CurrentUseWeapon scans. On equal range, the
             // earlier entry in this list wins.
-            weaponDataDict.Add(aIWeaponData.itemID, aIWeaponData);
+            weaponDataDict.Add(weaponData.itemID, weaponData);
         }
     }
 
@@ -144,9 +144,9 @@ public class AIActor : Role
             Logic();
             CheckPoisonLogic();
             ShowRoleInfoLogic(Time.deltaTime);
-            foreach (AIWeaponData value in weaponDataDict.Values)
+            foreach (AIWeaponData weaponData in weaponDataDict.Values)
             {
-                value.Update(Time.deltaTime);
+                weaponData.Update(Time.deltaTime);
             }
         }
     }
@@ -172,8 +172,8 @@ public class AIActor : Role
     {
         if (actor != null)
         {
-            actor.OnOpenFireCallback -= new Callback(OnOpenFire);
-            actor.OnOpenFireOverCallback -= new Callback(OnOpenFireOver);
+            actor.OnOpenFireCallback -= OnOpenFire;
+            actor.OnOpenFireOverCallback -= OnOpenFireOver;
         }
     }
 
@@ -183,19 +183,19 @@ public class AIActor : Role
     /// </summary>
     private void Move()
     {
-        base.transform.position = agentObj.transform.position;
+        transform.position = agentObj.transform.position;
         actor.transform.rotation = agentObj.transform.rotation;
-        agent.nextPosition = base.transform.position;
+        agent.nextPosition = transform.position;
     }
 
     private void CheckPoisonLogic()
     {
         if (Singleton<PoisonRingManager>.Instance != null)
         {
-            float num = Vector3.Distance(base.transform.position, Singleton<PoisonRingManager>.Instance.bPosSpr.transform.position);
+            float distance = Vector3.Distance(transform.position, Singleton<PoisonRingManager>.Instance.bPosSpr.transform.position);
             // With maxRing at 0 the bot always counts as inside the safe region, whatever its
             // distance from the ring centre.
-            if (Singleton<PoisonRingManager>.Instance.maxRing != 0 && num >= Singleton<PoisonRingManager>.Instance.CurScale)
+            if (Singleton<PoisonRingManager>.Instance.maxRing != 0 && distance >= Singleton<PoisonRingManager>.Instance.CurScale)
             {
                 DoPoisonRingHurtLogic(false);
             }
@@ -218,13 +218,8 @@ public class AIActor : Role
             if (_elapsedTime >= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtTime)
             {
                 _elapsedTime -= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtTime;
-                Dictionary<RolePropKey, EncryptInt> propDict;
-                Dictionary<RolePropKey, EncryptInt> dictionary = propDict = roleData.propDict;
-                RolePropKey key;
-                RolePropKey key2 = key = RolePropKey.Hp;
-                int num = (int)dictionary[key];
                 // HP can go negative here. The display calls below clamp it to 0.
-                propDict[key2] = num - Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue;
+                roleData.propDict[RolePropKey.Hp] -= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue;
                 if (!roleData.isDead)
                 {
                     if ((int)roleData.propDict[RolePropKey.Hp] <= 0)
@@ -234,19 +229,15 @@ public class AIActor : Role
                         // game registries.
                         if (!PlayerData.Instance.isAIModel)
                         {
-                            PlayerActor localPlayerActor = GameMain.Instance.localPlayerActor;
-                            int id = roleData.id;
-                            string killName2 = Localization.Get("IDS_NAME_POISON");
-                            localPlayerActor.AIExitGame(id, 0, 0, string.Empty, killName2);
+                            GameMain.Instance.localPlayerActor.AIExitGame(roleData.id, 0, 0, string.Empty, Localization.Get("IDS_NAME_POISON"));
                         }
-                        string killName = Localization.Get("IDS_NAME_POISON");
-                        ExitGame(0, 0, string.Empty, killName);
+                        ExitGame(0, 0, string.Empty, Localization.Get("IDS_NAME_POISON"));
                         ClearData();
                     }
                     else
                     {
-                        EncryptInt zero = (EncryptInt)0;
-                        roleInfo.RefeshHp((((int)roleData.propDict[RolePropKey.Hp] >= (int)zero) ? roleData.propDict[RolePropKey.Hp] : zero));
+                        EncryptInt zero = 0;
+                        roleInfo.RefeshHp(((int)roleData.propDict[RolePropKey.Hp] >= 0) ? roleData.propDict[RolePropKey.Hp] : zero);
                         GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue);
                     }
                 }
@@ -260,21 +251,21 @@ public class AIActor : Role
         isStartAI = true;
         action = EnumAIAction.Idel;
         actor.SetAction(EnumRoleAction.IDLE);
-        prvPos = base.transform.position;
+        prvPos = transform.position;
         // The distance outside the small ring is truncated to int. A gap of, say, 0.9 becomes 0
         // and fails the 0.5 check, so only gaps of at least 1 unit trigger a move.
-        int num = (int)(Vector3.Distance(base.transform.position, Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position) - Singleton<PoisonRingManager>.Instance.smallRingInfoData.radius);
-        if (num >= 0.5f)
+        int outsideDistance = (int)(Vector3.Distance(transform.position, Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position) - Singleton<PoisonRingManager>.Instance.smallRingInfoData.radius);
+        if (outsideDistance >= 0.5f)
         {
             action = EnumAIAction.MoveSafeZone;
-            Vector3 normalized = (base.transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
+            Vector3 normalized = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
             actor.SetAction(EnumRoleAction.RUN);
-            // The target is the point on the line toward the ring centre, num units closer. For a
-            // bot 12 units from the centre with radius 10, num is 2, so it walks 2 units inward to
-            // land about on the ring edge.
-            moveSafeTragetPos = base.transform.position - normalized * num;
+            // The target is the point on the line toward the ring centre, outsideDistance units
+            // closer. For a bot 12 units from the centre with radius 10, outsideDistance is 2, so
+            // it walks 2 units inward to land about on the ring edge.
+            moveSafeTargetPos = transform.position - normalized * outsideDistance;
             agent.isStopped = false;
-            agent.SetDestination(moveSafeTragetPos);
+            agent.SetDestination(moveSafeTargetPos);
             isNeedThink = false;
         }
     }
@@ -294,34 +285,34 @@ public class AIActor : Role
             case EnumAIAction.MoveSafeZone:
                 // The second test only passes at exactly zero distance, so in practice the stall
                 // check is what ends the move.
-                if (Vector3.Distance(prvPos, base.transform.position) <= 0.02f || Vector3.Distance(base.transform.position, moveSafeTragetPos) <= 0f)
+                if (Vector3.Distance(prvPos, transform.position) <= 0.02f || Vector3.Distance(transform.position, moveSafeTargetPos) <= 0f)
                 {
                     InitThinkData();
                 }
-                prvPos = base.transform.position;
+                prvPos = transform.position;
                 break;
             case EnumAIAction.SearchRole:
                 if (targetRole != null && attackCDTime >= 1f)
                 {
                     float atkDistance;
-                    string text = CurrentUseWeapon(out atkDistance);
+                    string weaponID = CurrentUseWeapon(out atkDistance);
                     // Fires while chasing only if the target is in range, shares the bot's grass
                     // patch or is in none (-1), and no solid wall blocks the ray.
-                    if (atkDistance >= Vector3.Distance(base.transform.position, targetRole.transform.position) && (targetRole.GrassID == -1 || GrassID == targetRole.GrassID) && IsCanShoot(atkDistance, targetRole.transform.position))
+                    if (atkDistance >= Vector3.Distance(transform.position, targetRole.transform.position) && (targetRole.GrassID == -1 || GrassID == targetRole.GrassID) && IsCanShoot(atkDistance, targetRole.transform.position))
                     {
-                        currentUseWeaponID = text;
+                        currentUseWeaponID = weaponID;
                         if (weaponDataDict.ContainsKey(currentUseWeaponID) && weaponDataDict[currentUseWeaponID].IsCanShoot())
                         {
-                            ReadyOpenFireLoc(-(base.transform.position - targetRole.transform.position).normalized, weaponDataDict[currentUseWeaponID].sillInfo);
-                            GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(base.transform.position - targetRole.transform.position).normalized, currentUseWeaponID);
+                            ReadyOpenFireLoc(-(transform.position - targetRole.transform.position).normalized, weaponDataDict[currentUseWeaponID].skillInfo);
+                            GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(transform.position - targetRole.transform.position).normalized, currentUseWeaponID);
                         }
                     }
                 }
-                if (Vector3.Distance(prvPos, base.transform.position) <= 0.02f || Vector3.Distance(base.transform.position, moveSafeTragetPos) <= 0f)
+                if (Vector3.Distance(prvPos, transform.position) <= 0.02f || Vector3.Distance(transform.position, moveSafeTargetPos) <= 0f)
                 {
                     InitThinkData();
                 }
-                prvPos = base.transform.position;
+                prvPos = transform.position;
                 break;
         }
         // Any state other than Idle, such as Attack, waits here. OnOpenFireOver returns it to
@@ -330,33 +321,33 @@ public class AIActor : Role
         {
             return;
         }
-        prvPos = base.transform.position;
-        int num = (int)(Vector3.Distance(base.transform.position, Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position) - Singleton<PoisonRingManager>.Instance.smallRingInfoData.radius);
-        if (num >= 0.5f)
+        prvPos = transform.position;
+        int outsideDistance = (int)(Vector3.Distance(transform.position, Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position) - Singleton<PoisonRingManager>.Instance.smallRingInfoData.radius);
+        if (outsideDistance >= 0.5f)
         {
             action = EnumAIAction.MoveSafeZone;
-            Vector3 normalized = (base.transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
+            Vector3 normalized = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
             actor.SetAction(EnumRoleAction.RUN);
-            moveSafeTragetPos = base.transform.position - normalized * num;
+            moveSafeTargetPos = transform.position - normalized * outsideDistance;
             agent.isStopped = false;
-            agent.SetDestination(moveSafeTragetPos);
+            agent.SetDestination(moveSafeTargetPos);
             isNeedThink = false;
         }
         else
         {
-            float atkDistance2;
+            float targetDistance;
             // 30 is the view radius. minDistance comes back as -1 when nothing is found.
-            Role role = SearchRoleTargetRole(30f, out atkDistance2);
+            Role role = SearchRoleTargetRole(30f, out targetDistance);
             if (role != null)
             {
-                float atkDistance3;
-                string text2 = CurrentUseWeapon(out atkDistance3);
+                float atkDistance;
+                string weaponID = CurrentUseWeapon(out atkDistance);
                 // Target is beyond the best weapon's reach, so close in instead of shooting.
-                if (atkDistance3 < atkDistance2)
+                if (atkDistance < targetDistance)
                 {
                     action = EnumAIAction.SearchRole;
                     actor.SetAction(EnumRoleAction.RUN);
-                    moveSafeTragetPos = role.transform.position;
+                    moveSafeTargetPos = role.transform.position;
                     targetRole = role;
                     agent.isStopped = false;
                     agent.SetDestination(targetRole.transform.position);
@@ -370,26 +361,26 @@ public class AIActor : Role
                     {
                         action = EnumAIAction.SearchRole;
                         actor.SetAction(EnumRoleAction.RUN);
-                        moveSafeTragetPos = role.transform.position;
+                        moveSafeTargetPos = role.transform.position;
                         targetRole = role;
                         agent.isStopped = false;
                         agent.SetDestination(targetRole.transform.position);
                         isNeedThink = false;
                     }
-                    else if (IsCanShoot(atkDistance3, role.transform.position))
+                    else if (IsCanShoot(atkDistance, role.transform.position))
                     {
-                        currentUseWeaponID = text2;
+                        currentUseWeaponID = weaponID;
                         if (weaponDataDict.ContainsKey(currentUseWeaponID) && weaponDataDict[currentUseWeaponID].IsCanShoot())
                         {
-                            ReadyOpenFireLoc(-(base.transform.position - role.transform.position).normalized, weaponDataDict[currentUseWeaponID].sillInfo);
-                            GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(base.transform.position - role.transform.position).normalized, currentUseWeaponID);
+                            ReadyOpenFireLoc(-(transform.position - role.transform.position).normalized, weaponDataDict[currentUseWeaponID].skillInfo);
+                            GameMain.Instance.localPlayerActor.AIOnOpenFire(roleData.id, -(transform.position - role.transform.position).normalized, currentUseWeaponID);
                         }
                     }
                     else
                     {
                         action = EnumAIAction.SearchRole;
                         actor.SetAction(EnumRoleAction.RUN);
-                        moveSafeTragetPos = role.transform.position;
+                        moveSafeTargetPos = role.transform.position;
                         targetRole = role;
                         agent.isStopped = false;
                         agent.SetDestination(targetRole.transform.position);
@@ -406,16 +397,15 @@ public class AIActor : Role
     /// </summary>
     private bool IsCanShoot(float atkDistance, Vector3 targetPos)
     {
-        Vector3 origin = new Vector3(base.transform.position.x, base.transform.position.y + 1f, base.transform.position.z);
+        Vector3 origin = new Vector3(transform.position.x, transform.position.y + 1f, transform.position.z);
         Vector3 normalized = (origin - new Vector3(targetPos.x, targetPos.y + 1f, targetPos.z)).normalized;
         Vector3 direction = -normalized;
         Ray ray = new Ray(origin, direction);
         RaycastHit hitInfo;
         if (Physics.Raycast(ray, out hitInfo, atkDistance))
         {
-            GameObject gameObject = hitInfo.transform.gameObject;
-            Wall component = gameObject.GetComponent<Wall>();
-            if (component != null && !component.isAir)
+            Wall wall = hitInfo.transform.gameObject.GetComponent<Wall>();
+            if (wall != null && !wall.isAir)
             {
                 return false;
             }
@@ -425,27 +415,27 @@ public class AIActor : Role
 
     private void OnTriggerEnter(Collider other)
     {
-        Bullet component = other.transform.GetComponent<Bullet>();
-        if (component != null)
+        Bullet bullet = other.transform.GetComponent<Bullet>();
+        if (bullet != null)
         {
-            RoleData sender = component.sender;
+            RoleData sender = bullet.sender;
             // Ignores the bot's own bullets. Damage is applied only for bullets from the local
             // player, or from a bot whose masterID is the local player.
             if (sender != null && sender.id != roleData.id)
             {
-                UnityEngine.Object.Destroy(component.gameObject);
-                Singleton<SkillManager>.Instance.PlayEffectHit(base.transform.position);
+                UnityEngine.Object.Destroy(bullet.gameObject);
+                Singleton<SkillManager>.Instance.PlayEffectHit(transform.position);
                 isShowRoleInfo = true;
                 showRoleInfoTime = 0f;
                 roleInfo.gameObject.SetActive(true);
                 if (!sender.isAI)
                 {
-                    if (sender.id == GameMain.Instance.localPlayerActor.roleData.id && HurtLogic(sender, component.skillID))
+                    if (sender.id == GameMain.Instance.localPlayerActor.roleData.id && HurtLogic(sender, bullet.skillID))
                     {
                         ClearData();
                     }
                 }
-                else if (sender.masterID == GameMain.Instance.localPlayerActor.roleData.id && HurtLogic(sender, component.skillID))
+                else if (sender.masterID == GameMain.Instance.localPlayerActor.roleData.id && HurtLogic(sender, bullet.skillID))
                 {
                     ClearData();
                 }
@@ -481,72 +471,64 @@ public class AIActor : Role
     public bool HurtLogic(RoleData data, int skillID, float distance = 0f, bool isAtkMySelf = false)
     {
         bool result = false;
-        SkillInfoData data2 = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
-        int num = data2.atk;
-        if (data2.itemId == "grenade")
+        SkillInfoData skillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
+        int damage = skillInfo.atk;
+        if (skillInfo.itemId == "grenade")
         {
-            int num2 = data2.atk;
-            int num3 = (int)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("grenade_damage_min");
-            num = (int)((1f - distance / data2.atkRangeVar) * (float)(num2 - num3)) + num3;
+            int minDamage = (int)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("grenade_damage_min");
+            damage = (int)((1f - distance / skillInfo.atkRangeVar) * (skillInfo.atk - minDamage)) + minDamage;
         }
-        int num4 = num;
-        string text = "[000000]" + DateTime.Now.ToLongTimeString() + "[-]\n" + data.nickName + "[0000ff](" + data2.name + ")[-]攻击" + roleData.nickName;
+        int hpDamage = damage;
+        string atkLog = "[000000]" + DateTime.Now.ToLongTimeString() + "[-]\n" + data.nickName + "[0000ff](" + skillInfo.name + ")[-]攻击" + roleData.nickName;
         // Armor in slot 6 with durability left soaks the hit, with var2 as the soak fraction. At
         // var2 0.3 and 100 damage, HP loses 70 and durability loses 30.
         if ((int)roleData.Durability > 0 && roleData.weaponIconStateDict[6] != string.Empty)
         {
-            string text2 = roleData.weaponIconStateDict[6];
-            string text3 = text;
-            text = text3 + "[ffff00](" + Singleton<DataManager>.Instance.itemDataList.itemDict[text2].name + ")[-]\n";
-            text3 = text;
-            text = text3 + "耐久度:[ff0000]" + roleData.Durability + "[-]---> ";
-            float num5 = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[text2].var2, System.Globalization.CultureInfo.InvariantCulture);
-            if ((float)(int)roleData.Durability - (float)num * num5 < 0f)
+            string armorID = roleData.weaponIconStateDict[6];
+            atkLog += "[ffff00](" + Singleton<DataManager>.Instance.itemDataList.itemDict[armorID].name + ")[-]\n";
+            atkLog += "耐久度:[ff0000]" + roleData.Durability + "[-]---> ";
+            float soakRate = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[armorID].var2, System.Globalization.CultureInfo.InvariantCulture);
+            if ((int)roleData.Durability - damage * soakRate < 0f)
             {
                 // Once the armor runs out, damage beyond what durability could absorb goes to HP
                 // in full.
-                num4 = num - (int)roleData.Durability + (int)((int)roleData.Durability * (1f - num5));
-                roleData.Durability = (EncryptInt)0;
-                text += "[00ff00]0[-]";
-                roleData.Durability = (EncryptInt)0;
+                hpDamage = damage - (int)roleData.Durability + (int)((int)roleData.Durability * (1f - soakRate));
+                roleData.Durability = 0;
+                atkLog += "[00ff00]0[-]";
             }
             else
             {
-                num4 = (int)((float)num * (1f - num5));
-                text3 = text;
-                text = text3 + "[00ff00]" + ((int)roleData.Durability - (int)((float)num * num5)) + "[-]";
-                roleData.Durability -= (int)((float)num * num5);
+                hpDamage = (int)(damage * (1f - soakRate));
+                atkLog += "[00ff00]" + ((int)roleData.Durability - (int)(damage * soakRate)) + "[-]";
+                roleData.Durability -= (int)(damage * soakRate);
             }
         }
         else
         {
-            string text3 = text;
-            text = text3 + "\n";
+            atkLog += "\n";
         }
         if (!roleData.isDead)
         {
-            if ((int)roleData.propDict[RolePropKey.Hp] - num4 <= 0)
+            if ((int)roleData.propDict[RolePropKey.Hp] - hpDamage <= 0)
             {
-                string text3 = text;
-                text = text3 + "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]0[-]";
+                atkLog += "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]0[-]";
                 if (!PlayerData.Instance.isAIModel)
                 {
-                    GameMain.Instance.localPlayerActor.AIExitGame(roleData.id, data.id, skillID, text, data.nickName);
+                    GameMain.Instance.localPlayerActor.AIExitGame(roleData.id, data.id, skillID, atkLog, data.nickName);
                 }
-                ExitGame(data.id, skillID, text, data.nickName);
+                ExitGame(data.id, skillID, atkLog, data.nickName);
                 result = true;
             }
             else
             {
-                string text3 = text;
-                text = text3 + "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]" + ((int)roleData.propDict[RolePropKey.Hp] - num4) + "[-]";
+                atkLog += "HP:[ff0000]" + roleData.propDict[RolePropKey.Hp] + "[-]--->[00ff00]" + ((int)roleData.propDict[RolePropKey.Hp] - hpDamage) + "[-]";
                 // RefreshHp subtracts, so the damage amount is passed here, not the new HP.
-                GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, num4);
-                RefreshHp(num4);
+                GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, hpDamage);
+                RefreshHp(hpDamage);
             }
             if (data.id == GameMain.Instance.localPlayerActor.roleData.id)
             {
-                GameMain.Instance.localPlayerActor.roleData.atkLogList.Add(text);
+                GameMain.Instance.localPlayerActor.roleData.atkLogList.Add(atkLog);
             }
         }
         return result;
@@ -554,12 +536,7 @@ public class AIActor : Role
 
     private void RefreshHp(int hp)
     {
-        Dictionary<RolePropKey, EncryptInt> propDict;
-        Dictionary<RolePropKey, EncryptInt> dictionary = propDict = roleData.propDict;
-        RolePropKey key;
-        RolePropKey key2 = key = RolePropKey.Hp;
-        int num = (int)dictionary[key];
-        propDict[key2] = num - hp;
+        roleData.propDict[RolePropKey.Hp] -= hp;
         roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
     }
 
@@ -575,25 +552,25 @@ public class AIActor : Role
     private void ExitGame(int killerID = 0, int skillID = 0, string hitSTR = "", string killName = "notoxic circle")
     {
         roleData.isDead = true;
-        Dictionary<string, EncryptInt> dictionary = new Dictionary<string, EncryptInt>();
-        foreach (AIWeaponData value in weaponDataDict.Values)
+        Dictionary<string, EncryptInt> itemNumDict = new Dictionary<string, EncryptInt>();
+        foreach (AIWeaponData weaponData in weaponDataDict.Values)
         {
-            if (value.num > 0)
+            if (weaponData.num > 0)
             {
-                dictionary.Add(value.itemID, value.num);
+                itemNumDict.Add(weaponData.itemID, weaponData.num);
             }
         }
-        if (dictionary.Count > 0)
+        if (itemNumDict.Count > 0)
         {
-            GameMain.Instance.DropSkillMasterClient(base.transform.position, dictionary, (int)roleData.Durability);
+            GameMain.Instance.DropSkillMasterClient(transform.position, itemNumDict, (int)roleData.Durability);
         }
-        roleInfo.RefeshHp((EncryptInt)0);
-        string text = string.Empty;
+        roleInfo.RefeshHp(0);
+        string skillName = string.Empty;
         if (killerID != 0)
         {
             SkillInfoData data = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
-            text = data.name;
-            GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(text)));
+            skillName = data.name;
+            GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(skillName)));
             Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(data.bulletHitSfx);
         }
         else
@@ -604,7 +581,7 @@ public class AIActor : Role
         {
             GameMain.Instance.killInfoDict[killerID].Add(roleData.nickName);
         }
-        UnityEngine.Object.Destroy(base.gameObject);
+        UnityEngine.Object.Destroy(gameObject);
     }
 
     /// <summary>
@@ -613,13 +590,13 @@ public class AIActor : Role
     /// </summary>
     public void AIExitGameRPC(int killerID = 0, int skillID = 0, string hitSTR = "", string killName = "notoxic circle")
     {
-        roleInfo.RefeshHp((EncryptInt)0);
-        string empty = string.Empty;
+        roleInfo.RefeshHp(0);
+        string skillName = string.Empty;
         if (killerID != 0)
         {
             SkillInfoData data = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
-            empty = data.name;
-            GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(empty)));
+            skillName = data.name;
+            GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(skillName)));
             Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(data.bulletHitSfx);
         }
         else
@@ -630,7 +607,7 @@ public class AIActor : Role
         {
             GameMain.Instance.killInfoDict[killerID].Add(roleData.nickName);
         }
-        UnityEngine.Object.Destroy(base.gameObject);
+        UnityEngine.Object.Destroy(gameObject);
         ClearData();
     }
 
@@ -646,88 +623,88 @@ public class AIActor : Role
     {
         string result = string.Empty;
         maxAtkDistance = 0f;
-        foreach (AIWeaponData value in weaponDataDict.Values)
+        foreach (AIWeaponData weaponData in weaponDataDict.Values)
         {
-            if (result == string.Empty && value.IsCanShoot())
+            if (result == string.Empty && weaponData.IsCanShoot())
             {
-                result = value.itemID;
-                maxAtkDistance = value.sillInfo.atkDistance;
+                result = weaponData.itemID;
+                maxAtkDistance = weaponData.skillInfo.atkDistance;
             }
-            else if (value.IsCanShoot() && value.sillInfo.atkDistance > weaponDataDict[result].sillInfo.atkDistance)
+            else if (weaponData.IsCanShoot() && weaponData.skillInfo.atkDistance > weaponDataDict[result].skillInfo.atkDistance)
             {
-                result = value.itemID;
-                maxAtkDistance = value.sillInfo.atkDistance;
+                result = weaponData.itemID;
+                maxAtkDistance = weaponData.skillInfo.atkDistance;
             }
         }
         return result;
     }
 
     /// <summary>
-    /// Nearest role within viewDistacne across networked players, the local player and other bots.
+    /// Nearest role within viewDistance across networked players, the local player and other bots.
     /// Only bots are filtered by grass patch. The local player uses a strict &lt; test while the
     /// others use &lt;=.
     /// </summary>
-    private Role SearchRoleTargetRole(float viewDistacne, out float minDistance)
+    private Role SearchRoleTargetRole(float viewDistance, out float minDistance)
     {
         minDistance = -1f;
         Role result = null;
-        foreach (PlayerActor value in GameMain.Instance.serverPlayerActorDict.Values)
+        foreach (PlayerActor player in GameMain.Instance.serverPlayerActorDict.Values)
         {
-            if (!(value != null))
+            if (player == null)
             {
                 continue;
             }
-            float num = Vector3.Distance(base.transform.position, value.transform.position);
-            if (!(num <= viewDistacne))
+            float distance = Vector3.Distance(transform.position, player.transform.position);
+            if (distance > viewDistance)
             {
                 continue;
             }
             if (minDistance == -1f)
             {
-                minDistance = num;
-                result = value;
+                minDistance = distance;
+                result = player;
             }
-            else if (num < minDistance)
+            else if (distance < minDistance)
             {
-                minDistance = num;
-                result = value;
+                minDistance = distance;
+                result = player;
             }
         }
         if (GameMain.Instance.localPlayerActor != null)
         {
-            float num2 = Vector3.Distance(base.transform.position, GameMain.Instance.localPlayerActor.transform.position);
-            if (num2 < viewDistacne)
+            float distance = Vector3.Distance(transform.position, GameMain.Instance.localPlayerActor.transform.position);
+            if (distance < viewDistance)
             {
                 if (minDistance == -1f)
                 {
-                    minDistance = num2;
+                    minDistance = distance;
                     result = GameMain.Instance.localPlayerActor;
                 }
-                else if (num2 < minDistance)
+                else if (distance < minDistance)
                 {
-                    minDistance = num2;
+                    minDistance = distance;
                     result = GameMain.Instance.localPlayerActor;
                 }
             }
         }
-        foreach (AIActor value2 in GameMain.Instance.aiActorDict.Values)
+        foreach (AIActor bot in GameMain.Instance.aiActorDict.Values)
         {
-            if (value2 != null && !(value2 == this) && (value2.GrassID == -1 || GrassID == value2.GrassID))
+            if (bot != null && bot != this && (bot.GrassID == -1 || GrassID == bot.GrassID))
             {
-                float num3 = Vector3.Distance(base.transform.position, value2.transform.position);
-                if (!(num3 <= viewDistacne))
+                float distance = Vector3.Distance(transform.position, bot.transform.position);
+                if (distance > viewDistance)
                 {
                     continue;
                 }
                 if (minDistance == -1f)
                 {
-                    minDistance = num3;
-                    result = value2;
+                    minDistance = distance;
+                    result = bot;
                 }
-                else if (num3 < minDistance)
+                else if (distance < minDistance)
                 {
-                    minDistance = num3;
-                    result = value2;
+                    minDistance = distance;
+                    result = bot;
                 }
             }
         }
@@ -768,12 +745,12 @@ public class AIActor : Role
     public void ReadyOpenFireRPC(Vector3 vec, string useWeaponID)
     {
         currentUseWeaponID = useWeaponID;
-        SkillInfoData sillInfo = weaponDataDict[useWeaponID].sillInfo;
+        SkillInfoData skillInfo = weaponDataDict[useWeaponID].skillInfo;
         bulletDir = vec;
-        roleData.skillID = sillInfo.id;
+        roleData.skillID = skillInfo.id;
         actor.transform.rotation = Quaternion.LookRotation(bulletDir);
         action = EnumAIAction.Attack;
-        actor.SetAction(sillInfo.action);
-        actor.ShowCurWeaponModel(sillInfo.itemId, roleData.sex);
+        actor.SetAction(skillInfo.action);
+        actor.ShowCurWeaponModel(skillInfo.itemId, roleData.sex);
     }
 }

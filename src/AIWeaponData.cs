@@ -2,13 +2,13 @@
 public class AIWeaponData {
 	public string itemID;
 	public int num;
-	public SkillInfoData sillInfo;
+	public SkillInfoData skillInfo;
 	private float cdTime;
 
 	public void InitData() {
 		int skillID = Singleton<DataManager>.Instance.itemDataList.GetData(itemID).var1;
-		sillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
-		cdTime = sillInfo != null ? sillInfo.coolDown : 0f;
+		skillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
+		cdTime = skillInfo != null ? skillInfo.coolDown : 0f;
 	}
 
 	public void Update(float deltaTime) {
@@ -16,7 +16,7 @@ public class AIWeaponData {
 	}
 
 	public bool IsCanShoot() {
-		return num != 0 && sillInfo != null && cdTime >= sillInfo.coolDown;
+		return num != 0 && skillInfo != null && cdTime >= skillInfo.coolDown;
 	}
 
 	public void Shoot() {
