@@ -258,12 +258,12 @@ public class AIActor : Role
         if (outsideDistance >= 0.5f)
         {
             action = EnumAIAction.MoveSafeZone;
-            Vector3 normalized = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
+            Vector3 outward = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
             actor.SetAction(EnumRoleAction.RUN);
             // The target is the point on the line toward the ring centre, outsideDistance units
             // closer. For a bot 12 units from the centre with radius 10, outsideDistance is 2, so
             // it walks 2 units inward to land about on the ring edge.
-            moveSafeTargetPos = transform.position - normalized * outsideDistance;
+            moveSafeTargetPos = transform.position - outward * outsideDistance;
             agent.isStopped = false;
             agent.SetDestination(moveSafeTargetPos);
             isNeedThink = false;
@@ -326,9 +326,9 @@ public class AIActor : Role
         if (outsideDistance >= 0.5f)
         {
             action = EnumAIAction.MoveSafeZone;
-            Vector3 normalized = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
+            Vector3 outward = (transform.position - Singleton<PoisonRingManager>.Instance.sPosSpr.transform.position).normalized;
             actor.SetAction(EnumRoleAction.RUN);
-            moveSafeTargetPos = transform.position - normalized * outsideDistance;
+            moveSafeTargetPos = transform.position - outward * outsideDistance;
             agent.isStopped = false;
             agent.SetDestination(moveSafeTargetPos);
             isNeedThink = false;
