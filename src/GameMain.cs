@@ -495,8 +495,7 @@ public class GameMain : Photon.MonoBehaviour
 		//施法取消区域初始化
 		cancelSkillSize = new Vector2 (cancelSkill.localSize.x + 100, cancelSkill.localSize.y + 60);
 		Vector3 screenPos = uiCamera.WorldToScreenPoint (cancelSkill.transform.position);
-		Vector2 pos1 = new Vector2 (screenPos.x - cancelSkillSize.x / 2, screenPos.y - cancelSkillSize.y / 2);
-		cancelSkillPos = pos1;
+		cancelSkillPos = new Vector2 (screenPos.x - cancelSkillSize.x / 2, screenPos.y - cancelSkillSize.y / 2);
 		cancelSkill.gameObject.SetActive (false);
 		RefreshKillNumber ();
 	}
@@ -826,9 +825,7 @@ public class GameMain : Photon.MonoBehaviour
 			if (id < PlayerData.Instance.robotNum) {
 				int index = PlayerData.Instance.roomPlayerCount + id;
 				Vector3 pos = realPosSlots [index].transform.position;
-				GameObject go;
-
-				go = EvroLio.ResourceLoader.Load ("Prefabs/Role/AIRole") as GameObject;
+				GameObject go = EvroLio.ResourceLoader.Load ("Prefabs/Role/AIRole") as GameObject;
 				go.transform.position = pos;
 				GameObject actorGO = NGUITools.AddChild (playerRoot.gameObject, go);
 				AIActor actor = actorGO.GetComponent<AIActor> ();
@@ -1333,7 +1330,7 @@ public class GameMain : Photon.MonoBehaviour
 		if (skillInfo.id == 3003) {
 			cameraStretch.StopStretch ();
 			localPlayerActor.roleData.sniperRange = skillAssist.SniperRanage ();		
-			float delayTime = (float)localPlayerActor.roleData.sniperRange / skillInfo.atkDistance * (skillInfo.atkDistance / skillInfo.speed);
+			float delayTime = localPlayerActor.roleData.sniperRange / skillInfo.atkDistance * (skillInfo.atkDistance / skillInfo.speed);
 			StartCoroutine (DelayRestoreCameraStretch (delayTime));
 			localPlayerActor.RemoveSniperInfrared ();
 		}
