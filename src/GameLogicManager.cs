@@ -78,7 +78,7 @@ public class GameLogicManager : Singleton<GameLogicManager>
         ProtoCode.C2SEnterGame msg = new ProtoCode.C2SEnterGame();
         msg.roleId = PlayerData.Instance.role_mine.roleID;
 
-        Singleton<UIMessageBox>.Instance.ShowLoadingMessage();; //触发登录协议
+        Singleton<UIMessageBox>.Instance.ShowLoadingMessage(); //触发登录协议
 
         SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_EnterGame, msg);
 
@@ -86,7 +86,7 @@ public class GameLogicManager : Singleton<GameLogicManager>
 
     private void CallBack_Protobuf_ReconnectionGame(byte[] _msgData)
     {
-        Singleton<UIMessageBox>.Instance.StopLoadingMessage();;
+        Singleton<UIMessageBox>.Instance.StopLoadingMessage();
 
         // The item dictionary is rebuilt from the server reply. A duplicate item id keeps its
         // first entry.
