@@ -36,18 +36,18 @@ public class ItemRefreshIdList : AssetData<ItemRefreshIdData>
 	protected override object ConvertData( object go )
 	{
 		Hashtable data = go as Hashtable;
-		ItemRefreshIdData id = new ItemRefreshIdData();
+		ItemRefreshIdData refreshIdData = new ItemRefreshIdData();
 		// id is stored as an int and cast to EnumRefreshID. Entries group1..groupN and
 		// weight1..weightN follow size, and a missing weight throws.
-		id.id = (EnumRefreshID)data["id"];
-		id.size = (int)data["size"];
-		id.group = new string[id.size];
-		id.weight = new int[id.size];
-		for (int i = 0; i < id.size; i++)
+		refreshIdData.id = (EnumRefreshID)data["id"];
+		refreshIdData.size = (int)data["size"];
+		refreshIdData.group = new string[refreshIdData.size];
+		refreshIdData.weight = new int[refreshIdData.size];
+		for (int i = 0; i < refreshIdData.size; i++)
 		{
-			id.group[i] = data["group" + (i + 1)] as string;
-			id.weight[i] = (int)data["weight" + (i + 1)];
+			refreshIdData.group[i] = data["group" + (i + 1)] as string;
+			refreshIdData.weight[i] = (int)data["weight" + (i + 1)];
 		}
-		return id;
+		return refreshIdData;
 	}
 }
