@@ -70,7 +70,7 @@ public class AIActor : Role
         roleData.nickName = nickName;
         roleData.masterID = masterID;
         roleInfo.gameObject.SetActive(true);
-        roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
+        roleInfo.RefreshHp(roleData.propDict[RolePropKey.Hp]);
         roleInfo.nameLabel.text = roleData.nickName;
         isShowRoleInfo = false;
         transform.name = roleData.nickName;
@@ -237,7 +237,7 @@ public class AIActor : Role
                     else
                     {
                         EncryptInt zero = 0;
-                        roleInfo.RefeshHp(((int)roleData.propDict[RolePropKey.Hp] >= 0) ? roleData.propDict[RolePropKey.Hp] : zero);
+                        roleInfo.RefreshHp(((int)roleData.propDict[RolePropKey.Hp] >= 0) ? roleData.propDict[RolePropKey.Hp] : zero);
                         GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue);
                     }
                 }
@@ -537,7 +537,7 @@ public class AIActor : Role
     private void RefreshHp(int hp)
     {
         roleData.propDict[RolePropKey.Hp] -= hp;
-        roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
+        roleInfo.RefreshHp(roleData.propDict[RolePropKey.Hp]);
     }
 
     public void AIRefreshHpRPC(int hp)
@@ -564,14 +564,14 @@ public class AIActor : Role
         {
             GameMain.Instance.DropSkillMasterClient(transform.position, itemNumDict, (int)roleData.Durability);
         }
-        roleInfo.RefeshHp(0);
+        roleInfo.RefreshHp(0);
         string skillName = string.Empty;
         if (killerID != 0)
         {
             SkillInfoData data = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
             skillName = data.name;
             GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(skillName)));
-            Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(data.bulletHitSfx);
+            Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX(data.bulletHitSfx);
         }
         else
         {
@@ -590,14 +590,14 @@ public class AIActor : Role
     /// </summary>
     public void AIExitGameRPC(int killerID = 0, int skillID = 0, string hitSTR = "", string killName = "notoxic circle")
     {
-        roleInfo.RefeshHp(0);
+        roleInfo.RefreshHp(0);
         string skillName = string.Empty;
         if (killerID != 0)
         {
             SkillInfoData data = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
             skillName = data.name;
             GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(skillName)));
-            Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(data.bulletHitSfx);
+            Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX(data.bulletHitSfx);
         }
         else
         {

@@ -42,7 +42,7 @@ public class Actor : MonoBehaviour {
                 if(curAction == EnumRoleAction.RUN) {
                     // A speed percent of exactly 1 picks the normal run clip, and any other value
                     // picks the river clip.
-                    Singleton<SoundManager>.Instance.GenerateAndPlayAuidoPlayerRunSFX(GameMain.Instance.localPlayerActor.roleData.MoveSpeedPercent == 1f ? "Audio/sfx/player_run" : "Audio/sfx/player_run_river");
+                    Singleton<SoundManager>.Instance.GenerateAndPlayAudioPlayerRunSFX(GameMain.Instance.localPlayerActor.roleData.MoveSpeedPercent == 1f ? "Audio/sfx/player_run" : "Audio/sfx/player_run_river");
                 } else {
                     Singleton<SoundManager>.Instance.StopAudioPlayerRunSFX();
                 }

@@ -89,8 +89,8 @@ public class CureInfo : MonoBehaviour {
         {
             GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp] = (int)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("hp");
         }
-        GameMain.Instance.localPlayerActor.roleInfo.RefeshHp(GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp]);
-        Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX("Audio/sfx/eat_hp_potion");//吃药声音
+        GameMain.Instance.localPlayerActor.roleInfo.RefreshHp(GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp]);
+        Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX("Audio/sfx/eat_hp_potion");//吃药声音
 
         // When the last potion is used, its slot is cleared.
         if (GameMain.Instance.localPlayerActor.roleData.itemNumDict[itemData.id] <= 0)

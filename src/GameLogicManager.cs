@@ -20,9 +20,9 @@ public class GameLogicManager : Singleton<GameLogicManager>
 	void Start()
 	{
         //server error
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_ErrorCode, CallBack_Protobuf_ErrorCode);
-		Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_UpProps, CallBack_Protobuf_UpProps);
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_EnterGame, CallBack_Protobuf_ReconnectionGame);
+        Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_ErrorCode, CallBack_Protobuf_ErrorCode);
+		Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_UpProps, CallBack_Protobuf_UpProps);
+        Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_EnterGame, CallBack_Protobuf_ReconnectionGame);
 	}
 
 	void OnDestroy()

@@ -534,7 +534,7 @@ public class GameMain : Photon.MonoBehaviour
 	//生成角色
 	void InitPlayerRole ()
 	{
-		var rand = new System.Random (PlayerData.Instance.randomSpeed);
+		var rand = new System.Random (PlayerData.Instance.randomSeed);
 		realPosSlots = Utils.ShuffleList (rand, posSlots);//随机出生点
 		GameObject playerGO = null;
 		string skin = DataManager.Instance.itemDataList.GetData (PlayerData.Instance.role_mine.modelID).var2;
@@ -587,7 +587,7 @@ public class GameMain : Photon.MonoBehaviour
 	public void InitRoomMapData ()
 	{
 		string[] aryItemAllId = ((string)DataManager.Instance.CurGlobalConfig.getConfig ("item")).Split (',');
-		var rand = new System.Random (PlayerData.Instance.randomSpeed);
+		var rand = new System.Random (PlayerData.Instance.randomSeed);
 		int id = 0;
 		for (int i = 20; i < 380; i += 4) {
 			for (int j = 20; j < 380; j += 4) {
@@ -636,7 +636,7 @@ public class GameMain : Photon.MonoBehaviour
 	//真正生成地图物品
 	private void InitRefreshItemData ()
 	{
-		var rand = new System.Random (PlayerData.Instance.randomSpeed);
+		var rand = new System.Random (PlayerData.Instance.randomSeed);
 		int id = 0;
 		foreach (var item in itemSlots) {
 			EnumRefreshID refreshId = item.refreshID;
@@ -768,7 +768,7 @@ public class GameMain : Photon.MonoBehaviour
 
 		int globalMaxRing = DataManager.Instance.poisonRingInfoList.MaxRing;
 
-		var rand = new System.Random (PlayerData.Instance.randomSpeed);
+		var rand = new System.Random (PlayerData.Instance.randomSeed);
 		
 		for (; ring < globalMaxRing; ring++) {
 			PoisonRingInfoData ringInfoA = DataManager.Instance.poisonRingInfoList.GetPoisonRingInfoById (ring);
@@ -809,7 +809,7 @@ public class GameMain : Photon.MonoBehaviour
 		localPlayerActor = playerGO.GetComponent <PlayerActor> ();
 		localPlayerActor.roleData = roleData;
 		localPlayerActor.roleData.id = playerGO.GetComponent <PhotonView> ().viewID;
-		localPlayerActor.roleInfo.RefeshHp (localPlayerActor.roleData.propDict [RolePropKey.Hp]);
+		localPlayerActor.roleInfo.RefreshHp (localPlayerActor.roleData.propDict [RolePropKey.Hp]);
 		localPlayerActor.actor.transform.rotation = rotation;
 		if (localPlayerActor.roleData.Durability > 0 && localPlayerActor.roleData.weaponIconStateDict [6] != string.Empty) {
 			RefreshDurability (localPlayerActor.roleData.id, localPlayerActor.roleData.weaponIconStateDict [6], localPlayerActor.roleData.Durability);
@@ -879,10 +879,10 @@ public class GameMain : Photon.MonoBehaviour
 			}
 
 			localPlayerActor.roleData.propDict [RolePropKey.Hp] -= hp;
-			localPlayerActor.roleInfo.RefeshHp (localPlayerActor.roleData.propDict [RolePropKey.Hp]);
+			localPlayerActor.roleInfo.RefreshHp (localPlayerActor.roleData.propDict [RolePropKey.Hp]);
 		} else if (serverPlayerActorDict.ContainsKey (id)) {
 			serverPlayerActorDict [id].roleData.propDict [RolePropKey.Hp] -= hp;
-			serverPlayerActorDict [id].roleInfo.RefeshHp (serverPlayerActorDict [id].roleData.propDict [RolePropKey.Hp]);
+			serverPlayerActorDict [id].roleInfo.RefreshHp (serverPlayerActorDict [id].roleData.propDict [RolePropKey.Hp]);
 		}
 	}
     
@@ -1105,9 +1105,9 @@ public class GameMain : Photon.MonoBehaviour
 			} else {
 				//拾取装备
 				if (itemData.type == EnumItemType.Skill) {
-					SoundManager.Instance.GenerateAndPlayAuidoSFX ("Audio/sfx/getGun");
+					SoundManager.Instance.GenerateAndPlayAudioSFX ("Audio/sfx/getGun");
 				} else {
-					SoundManager.Instance.GenerateAndPlayAuidoSFX ("Audio/sfx/getItem");
+					SoundManager.Instance.GenerateAndPlayAudioSFX ("Audio/sfx/getItem");
 				}
 				
 				localPlayerActor.roleData.itemNumDict [itemData.id] += num;
@@ -1136,9 +1136,9 @@ public class GameMain : Photon.MonoBehaviour
 				if (localPlayerActor.roleData.weaponIconStateDict [item] == string.Empty) {
 					//拾取装备
 					if (itemData.type == EnumItemType.Skill) {
-						SoundManager.Instance.GenerateAndPlayAuidoSFX ("Audio/sfx/getGun");
+						SoundManager.Instance.GenerateAndPlayAudioSFX ("Audio/sfx/getGun");
 					} else {
-						SoundManager.Instance.GenerateAndPlayAuidoSFX ("Audio/sfx/getItem");
+						SoundManager.Instance.GenerateAndPlayAudioSFX ("Audio/sfx/getItem");
 					}
 					
 					GameObject go = EvroLio.ResourceLoader.Load ("Prefabs/UISkillButton") as GameObject;
@@ -1329,7 +1329,7 @@ public class GameMain : Photon.MonoBehaviour
 		//放大狙击镜头
 		if (skillInfo.id == 3003) {
 			cameraStretch.StopStretch ();
-			localPlayerActor.roleData.sniperRange = skillAssist.SniperRanage ();		
+			localPlayerActor.roleData.sniperRange = skillAssist.SniperRange ();		
 			float delayTime = localPlayerActor.roleData.sniperRange / skillInfo.atkDistance * (skillInfo.atkDistance / skillInfo.speed);
 			StartCoroutine (DelayRestoreCameraStretch (delayTime));
 			localPlayerActor.RemoveSniperInfrared ();

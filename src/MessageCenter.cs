@@ -6,7 +6,7 @@ using UnityEngine;
 public class MessageCenter : Singleton<MessageCenter> {
 	private readonly Dictionary<int, Callback_NetMessage_Handle> observers = new Dictionary<int, Callback_NetMessage_Handle>();
 
-	public void addObsever(int command, Callback_NetMessage_Handle handler) {
+	public void addObserver(int command, Callback_NetMessage_Handle handler) {
 		Callback_NetMessage_Handle h;
 		observers.TryGetValue(command, out h);
 		observers[command] = h + handler;

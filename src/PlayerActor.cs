@@ -23,7 +23,7 @@ public class PlayerActor : Role
         InitData();
         if (PlayerData.Instance.isAIModel || photonView.isMine)
         {
-            AddCallbackListner();
+            AddCallbackListener();
             //相机关联到本地玩家
             GameMain.Instance.cameraFollow.InitCamera(this.transform);
             GameMain.Instance.InitNormalSkill(this);
@@ -71,7 +71,7 @@ public class PlayerActor : Role
     /// <summary>
     /// 添加监听
     /// </summary>
-    private void AddCallbackListner()
+    private void AddCallbackListener()
     {
         Joystick.OnJoystickHolding += OnJoystickHolding;
         Joystick.OnJoystickMoveStart += OnJoystickMoveStart;
@@ -116,7 +116,7 @@ public class PlayerActor : Role
             roleData.nickName = PlayerData.Instance.nickName;
         }
         roleInfo.nameLabel.text = roleData.nickName;
-        roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
+        roleInfo.RefreshHp(roleData.propDict[RolePropKey.Hp]);
         if (!PlayerData.Instance.isAIModel && photonView.isMine)
         {
             photonView.owner.NickName = roleData.nickName;
@@ -157,7 +157,7 @@ public class PlayerActor : Role
             //播放发射声音
             SkillInfoData skillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(roleData.skillID);
             if(roleData.skillID != 6000)
-                Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(skillInfo.bulletSfx);
+                Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX(skillInfo.bulletSfx);
             if (!PlayerData.Instance.isAIModel)
             {
                 photonView.RPC("ReadyOpenFireRPC", PhotonTargets.Others, vec, roleData.skillID, roleData.scopePosition, roleData.sniperRange);
@@ -349,7 +349,7 @@ public class PlayerActor : Role
                     if (hp != aiData.roleData.propDict[RolePropKey.Hp])
                     {
                         aiData.roleData.propDict[RolePropKey.Hp] = hp;
-                        aiData.roleInfo.RefeshHp(aiData.roleData.propDict[RolePropKey.Hp]);
+                        aiData.roleInfo.RefreshHp(aiData.roleData.propDict[RolePropKey.Hp]);
                     }
                 }
             }
@@ -379,7 +379,7 @@ public class PlayerActor : Role
             if (hp != roleData.propDict[RolePropKey.Hp])
             {
                 roleData.propDict[RolePropKey.Hp] = hp;
-                roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp]);
+                roleInfo.RefreshHp(roleData.propDict[RolePropKey.Hp]);
             }
             actor.SetAction(action);
             actor.prvAction = action;
@@ -518,7 +518,7 @@ public class PlayerActor : Role
         {
             GameMain.Instance.DropSkillMasterClient(transform.position, roleData.itemNumDict, roleData.Durability);
         }
-        roleInfo.RefeshHp(0);
+        roleInfo.RefreshHp(0);
         if (hitSTR != string.Empty)
         {
             roleData.hitLogList.Add(hitSTR);
@@ -536,7 +536,7 @@ public class PlayerActor : Role
             useWeaponName = skillInfo.name;
             //显示击杀和死亡信息
             GameMain.Instance.ShowKillInfo(string.Format(Localization.Get("IDS_DES_KILL_REMINDER"), killName, roleData.nickName, Localization.Get(useWeaponName)));
-            Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(skillInfo.bulletHitSfx);
+            Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX(skillInfo.bulletHitSfx);
         }
         else
         {
@@ -590,7 +590,7 @@ public class PlayerActor : Role
                 _elapsedTime -= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtTime;
                 roleData.propDict[RolePropKey.Hp] -= Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue;
                 EncryptInt minHp = 0;
-                GameMain.Instance.localPlayerActor.roleInfo.RefeshHp((GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp] < minHp) ? minHp : GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp]);
+                GameMain.Instance.localPlayerActor.roleInfo.RefreshHp((GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp] < minHp) ? minHp : GameMain.Instance.localPlayerActor.roleData.propDict[RolePropKey.Hp]);
                 if (!roleData.isDead && roleData.propDict[RolePropKey.Hp] <= 0)
                 {
                     if (!PlayerData.Instance.isAIModel)

@@ -29,7 +29,7 @@ public class PlayerData {
 	public int roomPlayerCount;
 	public int roomSumNum;
 	public int robotNum;
-	public int randomSpeed;
+	public int randomSeed;
 	public List<string> aiNameList = new List<string>();
 
 	public bool isAIModel;

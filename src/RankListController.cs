@@ -51,8 +51,8 @@ public class RankListController : MonoBehaviour, IEnhancedScrollerDelegate
     {
         Debug.LogError("GetRankData:" );
         // Server replies come back through these observers; both are removed in OnDestroy.
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_QueryRank, CallBack_Protobuf_QueryRank);
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_GetRankAward, CallBack_Protobuf_GetRankAward);
+        Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_QueryRank, CallBack_Protobuf_QueryRank);
+        Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_GetRankAward, CallBack_Protobuf_GetRankAward);
         rankListScroller.Delegate = this;
         // Opens on board 1, which matches the default value of index.
         GetRankData(1);

@@ -13,7 +13,7 @@ public class River : MonoBehaviour {
                 // modifier is lost.
                 GameMain.Instance.localPlayerActor.roleData.MoveSpeedPercent = (float)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("moveSpeed_water");
                 Singleton<SoundManager>.Instance.StopAudioPlayerRunSFX();
-                Singleton<SoundManager>.Instance.GenerateAndPlayAuidoPlayerRunSFX("Audio/sfx/player_run_river");//角色移动到水里
+                Singleton<SoundManager>.Instance.GenerateAndPlayAudioPlayerRunSFX("Audio/sfx/player_run_river");//角色移动到水里
             }
 
             // Every role gets the splash effect; speed and sound change only for the local player.
@@ -33,7 +33,7 @@ public class River : MonoBehaviour {
             {
                 GameMain.Instance.localPlayerActor.roleData.MoveSpeedPercent = 1.0f;
                 Singleton<SoundManager>.Instance.StopAudioPlayerRunSFX();
-                Singleton<SoundManager>.Instance.GenerateAndPlayAuidoPlayerRunSFX("Audio/sfx/player_run");//角色移动到岸上
+                Singleton<SoundManager>.Instance.GenerateAndPlayAudioPlayerRunSFX("Audio/sfx/player_run");//角色移动到岸上
             }
 
             if (role.wave != null)

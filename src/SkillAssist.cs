@@ -228,7 +228,7 @@ public class SkillAssist : MonoBehaviour
     /// Twice the line's y scale; Update grows that scale by 6 per second while the sniper aim is
     /// extending.
     /// </summary>
-    public float SniperRanage()
+    public float SniperRange()
     {
         return line.transform.localScale.y * 2;
     }

@@ -110,7 +110,7 @@ public class SkillManager : Singleton<SkillManager>
         effect.transform.position = role.roleData.scopePosition;
         //效果音
         SkillInfoData skillInfo = Singleton<DataManager>.Instance.skillInfoList.GetData(skillID);
-        Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX(skillInfo.bulletSfx);
+        Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX(skillInfo.bulletSfx);
 
         StartCoroutine(RemoveEffectGrenade(effect.gameObject));
 

@@ -49,15 +49,15 @@ public class SoundManager : Singleton<SoundManager>
     /// Generates the and play auido BGM.
     /// </summary>
     /// <param name="audioName">音效名称</param>
-    public void GenerateAndPlayAuidoBGM(string audioName)
+    public void GenerateAndPlayAudioBGM(string audioName)
     {
         if (audioName == string.Empty)
             return;
         GenerateAudioClip(audioName);
-        PlayAuidoBGM(audioName);
+        PlayAudioBGM(audioName);
     }
 
-    public void PlayAuidoBGM(string audioName)
+    public void PlayAudioBGM(string audioName)
     {
         if (audioName == string.Empty)
             return;
@@ -82,7 +82,7 @@ public class SoundManager : Singleton<SoundManager>
 
     #region  other Sound Effect
 
-    public void GenerateAndPlayAuidoSFX(string audioName)
+    public void GenerateAndPlayAudioSFX(string audioName)
     {
         if (audioName == string.Empty)
             return;
@@ -102,7 +102,7 @@ public class SoundManager : Singleton<SoundManager>
         }
     }
 
-    public void PauseAuidoSFX()
+    public void PauseAudioSFX()
     {
         sfxAudioSource.Pause();
     }
@@ -115,7 +115,7 @@ public class SoundManager : Singleton<SoundManager>
     #endregion
 
     #region playerRunSound
-    public void GenerateAndPlayAuidoPlayerRunSFX(string audioName)
+    public void GenerateAndPlayAudioPlayerRunSFX(string audioName)
     {
         if (audioName == string.Empty)
             return;
@@ -140,7 +140,7 @@ public class SoundManager : Singleton<SoundManager>
         }          
     }
 
-    public void PauseAuidoPlayerRunSFX()
+    public void PauseAudioPlayerRunSFX()
     {
         sfxAudioPlayerRunSource.Pause();
     }

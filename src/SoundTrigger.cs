@@ -12,9 +12,9 @@ public class SoundTrigger : MonoBehaviour
             // The prefix forms a Resources path, so clips must sit under Audio/ or Audio/sfx/ in a
             // Resources folder.
             if (isBgm)
-                Singleton<SoundManager>.Instance.GenerateAndPlayAuidoBGM("Audio/" + audioName);
+                Singleton<SoundManager>.Instance.GenerateAndPlayAudioBGM("Audio/" + audioName);
             else
-                Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX("Audio/sfx/" + audioName);
+                Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX("Audio/sfx/" + audioName);
         }
 	    
 	}

@@ -11,7 +11,7 @@ public class UISelectRole : MonoBehaviour {
 	void Start () {
         RefreshNameOnClick();
         // Paired with the removal in OnDestroy.
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_CreatRole, CreateRoleCallBack);
+        Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_CreatRole, CreateRoleCallBack);
 	}
 
     void OnDestroy()

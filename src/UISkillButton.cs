@@ -45,7 +45,7 @@ public class UISkillButton : MonoBehaviour
     private void Start()
     {
         cdSpr.fillAmount = 0;
-        UIEventListener.Get(btnReplace).onClick = OnClickRepalce;
+        UIEventListener.Get(btnReplace).onClick = OnClickReplace;
         SetReplaceIcon(false);
     }
 
@@ -155,7 +155,7 @@ public class UISkillButton : MonoBehaviour
     /// A non-armor item the player already holds is not swapped; the prompt is just hidden. Armor
     /// can always replace armor.
     /// </summary>
-    private void OnClickRepalce(GameObject go)
+    private void OnClickReplace(GameObject go)
     {
         if (Singleton<DataManager>.Instance.itemDataList.GetData(replaceMapCell.itemData.id).type != EnumItemType.Armor
         && GameMain.Instance.localPlayerActor.roleData.itemNumDict.ContainsKey(replaceMapCell.itemData.id))
@@ -172,11 +172,11 @@ public class UISkillButton : MonoBehaviour
 
         if (itemData.type == EnumItemType.Skill)
         {
-            Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX("Audio/sfx/getGun");
+            Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX("Audio/sfx/getGun");
         }
         else
         {
-            Singleton<SoundManager>.Instance.GenerateAndPlayAuidoSFX("Audio/sfx/getItem");
+            Singleton<SoundManager>.Instance.GenerateAndPlayAudioSFX("Audio/sfx/getItem");
         }
 
         //替换武器的时候还要清楚其他在 replaceWeapon pos
@@ -273,7 +273,7 @@ public class UISkillButton : MonoBehaviour
     /// Inclusive box test of the touch against the cancel area anchored at its lower-left corner.
     /// For example, pos (100,50) with size (80,40) covers x 100..180 and y 50..90.
     /// </summary>
-    private bool IsInCancelSkillRanage()
+    private bool IsInCancelSkillRange()
     {
         return joystick.GetCurrentTouchPos().x >= GameMain.Instance.cancelSkillPos.x
         && joystick.GetCurrentTouchPos().x <= GameMain.Instance.cancelSkillPos.x + GameMain.Instance.cancelSkillSize.x
@@ -398,7 +398,7 @@ public class UISkillButton : MonoBehaviour
             ItemData itemData = Singleton<DataManager>.Instance.itemDataList.itemDict[itemId];
             int skillId = itemData.var1;
             SkillInfoData skillInfoData = Singleton<DataManager>.Instance.skillInfoList.GetData(skillId);
-            if (IsInCancelSkillRanage())
+            if (IsInCancelSkillRange())
             {
                 GameMain.Instance.OnCancelSkill(skillId);
                 button.transform.localScale = new Vector3(1, 1, 1);

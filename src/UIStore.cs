@@ -35,7 +35,7 @@ public class UIStore : MonoBehaviour
     {
         // Registered while enabled and removed on disable, so use-item replies are only handled
         // while the store is visible.
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_UseItem, CallBack_Protobuf_UseItem);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_UseItem, CallBack_Protobuf_UseItem);
     }
 
     void OnDisable()

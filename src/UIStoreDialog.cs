@@ -47,10 +47,10 @@ public class UIStoreDialog : MonoBehaviour
     {
         // These handlers are also registered by UIStore for protobuf_UseItem, so both react to one
         // reply while both are enabled.
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_UnityAD, CallBack_Protobuf_UnityAD);
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_BuyItem, CallBack_Protobuf_BuyItem);
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_UseItem, CallBack_Protobuf_UseItem);
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_UnityADFinish, CallBack_Protobuf_UnityADFinish);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_UnityAD, CallBack_Protobuf_UnityAD);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_BuyItem, CallBack_Protobuf_BuyItem);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_UseItem, CallBack_Protobuf_UseItem);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_UnityADFinish, CallBack_Protobuf_UnityADFinish);
 
         Singleton<TimerManager>.Instance.OnTimerBySecond += OnTimerBySecond;//秒计时
     }

@@ -72,9 +72,9 @@ public class UITitle : MonoBehaviour
 
     private void OnEnable()
     {
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_EnterLobby, CallBack_Protobuf_EnterLobby);
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_LeaveLobby, CallBack_Protobuf_LeaveLobby);
-        Singleton<MessageCenter>.Instance.addObsever(ProtoCode.ProtocolCommand.protobuf_BattleBegin, CallBack_Protobuf_BattleBegin);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_EnterLobby, CallBack_Protobuf_EnterLobby);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_LeaveLobby, CallBack_Protobuf_LeaveLobby);
+        Singleton<MessageCenter>.Instance.addObserver(ProtoCode.ProtocolCommand.protobuf_BattleBegin, CallBack_Protobuf_BattleBegin);
 
         // Removed again in OnDisable, so one handler is registered while enabled.
         uiLobby.CloseLobbyCallback += CloseLobbyCallback; // 关界面回调
@@ -179,13 +179,13 @@ public class UITitle : MonoBehaviour
         S2CBattleBegin s2cMsg = SocketManager.ProtoBuf_Deserialize<S2CBattleBegin>(_msgData);
         PlayerData.Instance.roomName = s2cMsg.roomID.ToString();
         // Fields are mapped across names: pos goes to roomID, roomID goes to roomName,
-        // robotCountNum goes to roomSumNum, randomSeed goes to randomSpeed.
+        // robotCountNum goes to roomSumNum.
         PlayerData.Instance.roomID = s2cMsg.pos;
         PlayerData.Instance.roomPlayerCount = s2cMsg.roomPersonCount;
         PlayerData.Instance.roomSumNum = s2cMsg.robotCountNum;
         // Example: a room total of 10 with 3 players gives 7 robots.
         PlayerData.Instance.robotNum = PlayerData.Instance.roomSumNum - PlayerData.Instance.roomPlayerCount;
-        PlayerData.Instance.randomSpeed = s2cMsg.randomSeed;
+        PlayerData.Instance.randomSeed = s2cMsg.randomSeed;
 
         SetCurrentRoom(true);
         uiLobby.gameObject.SetActive(false);

@@ -64,7 +64,7 @@ public class UIWelcome : MonoBehaviour {
 	// Enters the game with PlayerData's role; the reply opens the title scene.
 	public void EnterGame() {
 		selectRole.gameObject.SetActive(false);
-		Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_EnterGame, OnEnterGame);
+		Singleton<MessageCenter>.Instance.addObserver(ProtocolCommand.protobuf_EnterGame, OnEnterGame);
 		Singleton<UIMessageBox>.Instance.ShowLoadingMessage();
 		ProtoCode.C2SEnterGame msg = new ProtoCode.C2SEnterGame();
 		msg.roleId = PlayerData.Instance.role_mine.roleID;

@@ -67,15 +67,15 @@ public class ManagersTests : IDisposable
 		Assert.Equal("title", title.name);
 		Assert.True(sm.bgAudioSource.isPlaying);
 		Assert.Equal("getGun", sm.sfxAudioSource.clip.name);
-		sm.GenerateAndPlayAuidoBGM("Audio/title");
+		sm.GenerateAndPlayAudioBGM("Audio/title");
 		Assert.Same(title, sm.bgAudioSource.clip);
 		sm.PauseAudioBGM();
 		Assert.False(sm.bgAudioSource.isPlaying);
 
-		sm.GenerateAndPlayAuidoSFX("Audio/sfx/late");
+		sm.GenerateAndPlayAudioSFX("Audio/sfx/late");
 		Assert.True(sm.sfxAudioSource.clip == null);
 		Sound("Audio/sfx/late");
-		sm.GenerateAndPlayAuidoSFX("Audio/sfx/late");
+		sm.GenerateAndPlayAudioSFX("Audio/sfx/late");
 		Assert.True(sm.sfxAudioSource.clip == null);
 		Assert.False(sm.sfxAudioSource.isPlaying);
 	}
@@ -87,12 +87,12 @@ public class ManagersTests : IDisposable
 		Sound("Audio/sfx/player_run_river");
 		var sm = NewSoundManager();
 		var run = sm.sfxAudioPlayerRunSource;
-		sm.GenerateAndPlayAuidoPlayerRunSFX("Audio/sfx/player_run");
+		sm.GenerateAndPlayAudioPlayerRunSFX("Audio/sfx/player_run");
 		Engine.Step();
 		Assert.True(run.isPlaying);
-		sm.GenerateAndPlayAuidoPlayerRunSFX("Audio/sfx/player_run_river");
+		sm.GenerateAndPlayAudioPlayerRunSFX("Audio/sfx/player_run_river");
 		Assert.Equal("player_run", run.clip.name);
-		sm.PauseAuidoPlayerRunSFX();
+		sm.PauseAudioPlayerRunSFX();
 		sm.PlayAudioPlayerRunSFX("Audio/sfx/player_run");
 		Assert.False(run.isPlaying);
 		sm.StopAudioPlayerRunSFX();

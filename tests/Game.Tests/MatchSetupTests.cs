@@ -210,7 +210,7 @@ public class MatchSetupTests : IDisposable
 		{
 			big.Clear();
 			small.Clear();
-			PlayerData.Instance.randomSpeed = seed;
+			PlayerData.Instance.randomSeed = seed;
 			TestScenes.Call(gm, "InitPoisonRingData");
 			Assert.Equal(new Vector3(200, 15, 200), big[0]);
 			for (int i = 0; i < big.Count; i++)

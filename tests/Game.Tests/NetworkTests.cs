@@ -177,8 +177,8 @@ public class NetworkTests : IDisposable
 		var got = new List<string>();
 		Callback_NetMessage_Handle a = d => got.Add("a" + SocketManager.ProtoBuf_Deserialize<S2CEnterLobby>(d).matchWillTime);
 		Callback_NetMessage_Handle b = d => got.Add("b" + SocketManager.ProtoBuf_Deserialize<S2CEnterLobby>(d).matchWillTime);
-		center.addObsever(ProtocolCommand.protobuf_EnterLobby, a);
-		center.addObsever(ProtocolCommand.protobuf_EnterLobby, b);
+		center.addObserver(ProtocolCommand.protobuf_EnterLobby, a);
+		center.addObserver(ProtocolCommand.protobuf_EnterLobby, b);
 
 		peer.Write(Frame(ProtocolCommand.protobuf_EnterLobby, new S2CEnterLobby { matchWillTime = 1 })
 			.Concat(Frame(ProtocolCommand.protobuf_EnterLobby, new S2CEnterLobby { matchWillTime = 300 })).ToArray());

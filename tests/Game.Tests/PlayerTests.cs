@@ -235,7 +235,7 @@ public class PlayerTests
 		Finger(c, TouchPhase.Began);
 		for (int i = 0; i < 30; i++) Finger(c + new Vector2(0, 60), TouchPhase.Moved);
 		var thread = me.actor.transform.Find("Weapon_Gun_SniperRifle_RedThread(Clone)");
-		float reach = gm.skillAssist.SniperRanage();
+		float reach = gm.skillAssist.SniperRange();
 		Assert.True(reach > 10 && thread.localScale.z > 10);
 		Vector3 from = me.transform.position + new Vector3(0, 0.5f, 0);
 		Finger(c + new Vector2(0, 60), TouchPhase.Ended);

@@ -28,7 +28,7 @@ static class TestScenes
 		p.roomID = 0;
 		p.roomPlayerCount = players;
 		p.robotNum = robots;
-		p.randomSpeed = seed;
+		p.randomSeed = seed;
 	}
 
 	// a private method of the first commit's code, run as its own caller would
