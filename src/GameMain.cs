@@ -591,16 +591,16 @@ public class GameMain : Photon.MonoBehaviour
 		int id = 0;
 		for (int i = 20; i < 380; i += 4) {
 			for (int j = 20; j < 380; j += 4) {
-				int tmpPiad = rand.Next (1, 100);
-				if (tmpPiad >= 95) {
+				int roll = rand.Next (1, 100);
+				if (roll >= 95) {
 					MapCellData cellData = new MapCellData ();
 					cellData.pos = new Vector3 (i, 15f, j);
-					if (tmpPiad == 97 || tmpPiad == 94 || tmpPiad == 95) {
+					if (roll == 97 || roll == 94 || roll == 95) {
 						int index = rand.Next (0, aryItemAllId.Length);
 						cellData.itemID = aryItemAllId [index];
 					}
 					//防弹衣
-					else if (tmpPiad == 96) {
+					else if (roll == 96) {
 						int armorId = rand.Next (1, 4);//一共有三个防弹衣
 						cellData.itemID = "armor_" + armorId;
 					} 
